@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker attribute for inspector fields, with no data of its own.
+/// </summary>
+public class ReadOnlyAttribute : PropertyAttribute {
+
+}
