@@ -31,7 +31,7 @@ public class CoinsManager : Service<CoinsManager> {
 	}
 	
 	private void OnVideoAdResult(CTE.ADVERTISE_CODE code) {
-		if (code == CTE.ADVERTISE_CODE.VIDEO_COMPLETED) {
+		if (code == CTE.ADVERTISE_CODE.VIDEO_REWARD_OK) {
 			Service<UIPopup>.Instance.Title.text = string.Format("Thanks for watching!");
 			Service<UIPopup>.Instance.Message.text = string.Format("Here's your free <color=#FFD000>{0}</color> coins!", 50);
 			Service<UIPopup>.Instance.Show(UIPopupType.Dialog);

@@ -76,7 +76,7 @@ public class Continue : MonoBehaviour
     private void OnVideoCompleted(ADVERTISE_CODE code)
     {
 		Service<Buttons>.Instance.Pressed();
-        if (code == ADVERTISE_CODE.VIDEO_OK)
+        if (code == ADVERTISE_CODE.VIDEO_REWARD_OK)
         {
             // The level is rebuilt before the state changes, so the player is back on a step when
             // PostContinue starts.

@@ -45,6 +45,7 @@ public class Game : Service<Game>
 				// against it.
 				this.Highscore = PlayerPrefs.GetInt("HighScore");
 				this.reset();
+				INTRASERVICE.Everyplay_Start();
 		        break;
 		    case GameState.MountLevel:
                 testChance();
@@ -84,6 +85,7 @@ public class Game : Service<Game>
     private void reset()
 	{
 		this.Score = 0;
+		Service<ScoreManager>.Instance.ResetCurrentScore();
 	}
     #endregion
 }

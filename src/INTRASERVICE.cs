@@ -57,6 +57,8 @@ public class INTRASERVICE : MonoBehaviour
         PushNotification_Register();                    // Push Notifications register
         Ajax_Init();                                    // Ajax Web Counters
         Analytics_Init();                                // Mobile Counters
+        InApp_Init();                                   // Purchases
+        Facebook_Init();                                // Facebook
     }
 
 
@@ -469,6 +471,8 @@ public class INTRASERVICE : MonoBehaviour
 
     public static void AdsBanner_Show()
     {
+        if      (Manager.BannerIosSts == Manager.BannerIosType.ADMOB)    AdsBanner_Show_AdMob();
+        else if (Manager.BannerIosSts == Manager.BannerIosType.STARTAPP) AdsBanner_Show_StartApp();
     }
 
     public static void AdsBanner_Show_StartApp()
@@ -599,7 +603,7 @@ public class INTRASERVICE : MonoBehaviour
         foreach (KEY.GameCenter_Achievements_Itens _id in Enum.GetValues(typeof(KEY.GameCenter_Achievements_Itens)))
         {
             string sId = _id.ToString();
-            Service<ServiceGameCenter>.Instance.AchvmSet(sId, Service<ServiceGameCenter>.Instance.BoardGet(sId, false));
+            Service<ServiceGameCenter>.Instance.AchvmSet(sId, Service<ServiceGameCenter>.Instance.AchvmGet(sId, false));
         }
     }
 
@@ -677,8 +681,7 @@ public class INTRASERVICE : MonoBehaviour
 
     public static bool PushNotification_IsReady()
 	{
-		Service<ServicePush>.Instance.IsReady();
-		return true;
+		return Service<ServicePush>.Instance.IsReady();
 	}
 
     public static bool PushNotification_Register()
@@ -909,10 +912,8 @@ public class INTRASERVICE : MonoBehaviour
 
     public static string Ajax_GetPromoLink()
     {
-        // Read straight from PlayerPrefs; returns an empty string until a promo link has been
-        // stored under this key.
-        if (PlayerPrefs.HasKey("AjaxWeb_PromoLink")) return PlayerPrefs.GetString("AjaxWeb_PromoLink");
-        else                                         return string.Empty;
+        // Returns an empty string until the server's config has stored a promo link.
+        return Service<ServiceAjax>.Instance.PPrefLocalStrGet(ServiceAjax.PPrefLocal.Config_URL_PROMO);
     }
 
     /// <summary>

@@ -175,6 +175,7 @@ public class Level : Service<Level>
         if(Service<Player>.Instance.Step.Parts[index].gameObject.activeSelf)
 		{
             Service<Game>.Instance.Score++;
+            Service<ScoreManager>.Instance.AddScore(1);
 		}
         else if (!Service<Game>.Instance.IsInvencible)
         {
@@ -186,6 +187,13 @@ public class Level : Service<Level>
     {
         Service<Player>.Instance.Step = null;
         Service<Player>.Instance.Die();
+        Service<ScoreManager>.Instance.SaveHighscore();
+        INTRASERVICE.Everyplay_Stop();
+        // A snapshot of the screen for the photo cards of the game over.
+        Texture2D snapshot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+        snapshot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
+        snapshot.Apply(false);
+        Service<Database>.Instance.Photos.Add(new PhotoData { Score = Service<Game>.Instance.Score, Texture = snapshot });
         Service<Game>.Instance.State = GameState.GameOver;
     }
 	/// <summary>

@@ -31,15 +31,17 @@ public class ScoreManager : Service<ScoreManager> {
 	public void OnFriendsLoaded(CTE.FACEBOOK_USER[] friends) {
 		myUser = INTRASERVICE.Facebook_GetUserStruct();
 		usersList = friends;
-		// An empty array leaves the index at -1.
+		// -1 means no friend is ahead, so GetCurrentFriend falls back to our own user.
+		nextFriendIndex = -1;
 		for (int i = usersList.Length - 1; i >= 0; i--) {
 			if (highscore < usersList[i].Score) {
 				nextFriendIndex = i;
-				return;
+				break;
 			}
 		}
-		// -1 means no friend is ahead, so GetCurrentFriend falls back to our own user.
-		nextFriendIndex = -1;
+		if (OnNextFriendUpdate != null) {
+			OnNextFriendUpdate(GetCurrentFriend());
+		}
 	}
 
 	public void ResetCurrentScore() {

@@ -4,7 +4,6 @@ using UnityEngine;
 
 using System.Collections.Generic;
 using System.Xml;
-using MyE;
 
 #region (AJAX) - Service to Send-Receive Report via WWW (User Info&Stat)
 // -----------------------------------------------------------------------------------------------
@@ -789,7 +788,7 @@ public class ServiceAjax : Service<ServiceAjax>
                     case "OwnedLevel": ownedLevel = parm[1];break;
                     case "OwnedSkin": ownedSkin = parm[1];  break;
                     case "OwnedInventory": ownedInventory = parm[1];  break;
-                    case "OwnedAttibute": ownedAttribute = parm[1];  break;
+                    case "OwnedAttribute": ownedAttribute = parm[1];  break;
                 }
             }
 
@@ -860,7 +859,7 @@ public class ServiceAjax : Service<ServiceAjax>
                 
                 if (cmd == "STOP")
                 {
-                    PlayerPrefs.SetInt(ServiceAjax.PPrefLocal.Config_STOP_SEND_REPORT.ToString(), 1);
+                    PPrefLocalStrSet(ServiceAjax.PPrefLocal.Config_STOP_SEND_REPORT, "1");
                     Debug.Log("* * * (Ajax) Message:OK ('Ajax' was 'TURNED OFF'!)");
                 }
             }

@@ -33,6 +33,7 @@ public class ServiceInApp : Service<ServiceInApp>
 
     public void Redeem()
     {
+        INTRASERVICE.Ajax_StoreRedeem();
     }
 
     static void Consume(string SKU)
@@ -118,6 +119,7 @@ public class ServiceInApp : Service<ServiceInApp>
             {
                 Debug.Log("> > > (InApp) Item: " + tpl.Title + " -> " + tpl.OriginalJson);
             }
+            delegateFunction(CTE.InAPP_CODE.INFO_RECEIVED, string.Empty);
         }
         else
         {

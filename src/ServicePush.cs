@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using System.Collections.Generic;
 
 using ANMiniJSON;
@@ -96,10 +95,10 @@ public class ServicePush : Service< ServicePush >
 		//ANDROID
 		#if( UNITY_ANDROID )
 
-		PlayerPrefs.SetString( "GaldaVel_PushMsgID"	, id );
-		PlayerPrefs.SetString( "GaldaVel_PushMsgType", "CUSTOM" );
-		PlayerPrefs.SetString( "GaldaVel_PushMsgText", text );
-		PlayerPrefs.SetString( "GaldaVel_PushMsgWait", wait_days );
+		PlayerPrefs.SetString( CTE.PPref.Str_PushMsgID.ToString(), id );
+		PlayerPrefs.SetString( CTE.PPref.Str_PushMsgType.ToString(), "CUSTOM" );
+		PlayerPrefs.SetString( CTE.PPref.Str_PushMsgText.ToString(), text );
+		PlayerPrefs.SetString( CTE.PPref.Str_PushMsgWait.ToString(), wait_days );
 		Debug.Log( "* * * (Push) Set Auto Server Echo Msg: " + text + "(" + wait_days + ")" ); 
 
 		#endif

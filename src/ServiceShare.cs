@@ -1,18 +1,15 @@
 using System;
 
-using Holoville.HOTween;
 
 
 using UnityEngine;
 
-using Holoville.HOTween.Core;
 
 
 using System.IO;
 
 
 
-using CurvedUI;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using ANMiniJSON;

@@ -35,8 +35,8 @@ public class ServiceUnityAnalytics : Service<ServiceUnityAnalytics> {
     //=========================
     public void TriggerValueAdd(ANA.PPref ppref) {
         string key = ppref.ToString();
-        if (PlayerPrefs.HasKey(key)) {
-            PlayerPrefs.SetInt("INT_" + key, PlayerPrefs.GetInt(key) + 1);
+        if (PlayerPrefs.HasKey("INT_" + key)) {
+            PlayerPrefs.SetInt("INT_" + key, PlayerPrefs.GetInt("INT_" + key) + 1);
         }
     }
 
@@ -67,9 +67,7 @@ public class ServiceUnityAnalytics : Service<ServiceUnityAnalytics> {
     public int TriggerValueGetInt (ANA.PPref ppref) {
         string key = ppref.ToString();
 
-        // The existence check uses the bare key, not the prefixed one, so a value written only
-        // through the setters is reported as not found and 0 is returned.
-        if (PlayerPrefs.HasKey(key)) {
+        if (PlayerPrefs.HasKey("INT_" + key)) {
             return PlayerPrefs.GetInt("INT_" + key);
         } else {
             Debug.LogError ("# # # UnityStatystics) TriggerValueInt 'ppref' NOT FOUND");
@@ -80,7 +78,7 @@ public class ServiceUnityAnalytics : Service<ServiceUnityAnalytics> {
     public bool TriggerValueGetBool (ANA.PPref ppref) {
         string key = ppref.ToString();
         
-        if (PlayerPrefs.HasKey(key)) {
+        if (PlayerPrefs.HasKey("BOO_" + key)) {
             if (PlayerPrefs.GetInt("BOO_" + key) == 1) {
                 return true;
             } else {
@@ -95,7 +93,7 @@ public class ServiceUnityAnalytics : Service<ServiceUnityAnalytics> {
     public string TriggerValueGetStr (ANA.PPref ppref) {
         string key = ppref.ToString();
         
-        if (PlayerPrefs.HasKey(key)) {
+        if (PlayerPrefs.HasKey("STR_" + key)) {
             return PlayerPrefs.GetString("STR_" + key);
         } else {
             Debug.LogError ("# # # UnityStatystics) TriggerValueStr 'ppref' NOT FOUND");
@@ -160,9 +158,8 @@ public class ServiceUnityAnalytics : Service<ServiceUnityAnalytics> {
         Dictionary<string, object> trig1 = new Dictionary<string, object> ();
         foreach (ANA.PPref ppref in System.Enum.GetValues (typeof(ANA.PPref))) {
             string key = ppref.ToString();
-            // Reads bare enum names, not the prefixed keys the setters write; a missing key reads
-            // as 0.
-            int value = PlayerPrefs.GetInt (key);
+            // A missing key reads as 0.
+            int value = PlayerPrefs.GetInt ("INT_" + key);
             trig1.Add (key, value);
         }
         UnityAnalytics.CustomEvent ("GameOver", trig1);

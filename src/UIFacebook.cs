@@ -45,15 +45,13 @@ public class UIFacebook : MonoBehaviour
 
 	public void UpdateValue(CTE.FACEBOOK_USER user)
 	{
-		// A friend with no picture URL has any previous picture cleared, so a stale image is not
-		// kept.
+		// The previous picture is cleared first, since Load does nothing while one is set.
 		bool hasPicture = !string.IsNullOrEmpty( user.PictureURL );
 		bool isValid = user.IsValid;
 		
+		nextFriendPicture.Unload();
 		if (hasPicture)
 			nextFriendPicture.Load( user.PictureURL );
-		else
-			nextFriendPicture.Unload();
 		
 		if (nextFriendScoreText.text != user.Score.ToString())
 			nextFriendScoreText.text = user.Score.ToString();
