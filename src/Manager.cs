@@ -43,11 +43,11 @@ public class Manager : MonoBehaviour
     {
       switch (lista[0])
       {
-        case CTE.ADVERTISE_LIST.BANNER_ADMOB:
+        case "BANNER_ADMOB":
           BannerIosSts = BannerIosType.TRY_ADMOB;
           Debug.Log("* * * (MANAGER) BANNER 'FIRST CHOICE' : ADMOB");
           break;
-        case CTE.ADVERTISE_LIST.BANNER_STARTAPP:
+        case "BANNER_STARTAPP":
           BannerIosSts = BannerIosType.TRY_STARTAPP;
           Debug.Log("* * * (MANAGER) BANNER 'FIRST CHOICE' : STARTAPP");
           break;
@@ -152,7 +152,7 @@ public class Manager : MonoBehaviour
   {
     // choice indexes ServiceAjax.advs_priority_banner; networks not listed in the switch report
     // false.
-    string key = ServiceAjax.advs_priority_banner[choice];
+    CTE.ADVERTISE_LIST key = ServiceAjax.advs_priority_banner[choice];
 
     switch (key)
     {
@@ -176,7 +176,7 @@ public class Manager : MonoBehaviour
   private void BannerChoiceCreate(int choice)
   {
     // Keys other than the three handled networks create nothing.
-    string key = ServiceAjax.advs_priority_banner[choice];
+    CTE.ADVERTISE_LIST key = ServiceAjax.advs_priority_banner[choice];
 
     switch (key)
     {
@@ -200,7 +200,7 @@ public class Manager : MonoBehaviour
   /// </summary>
   private void BannerChoiceDestroy(int choice)
   {
-    string key = ServiceAjax.advs_priority_banner[choice];
+    CTE.ADVERTISE_LIST key = ServiceAjax.advs_priority_banner[choice];
 
     switch (key)
     {
