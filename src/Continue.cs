@@ -75,6 +75,9 @@ public class Continue : MonoBehaviour
 
     private void OnVideoCompleted(ADVERTISE_CODE code)
     {
+        // Only the video asked for at the continue offer answers it; banners and other videos don't.
+        if (Service<Game>.Instance.State != GameState.EnterContinue)
+            return;
 		Service<Buttons>.Instance.Pressed();
         if (code == ADVERTISE_CODE.VIDEO_REWARD_OK)
         {
