@@ -1,9 +1,12 @@
 // Test harness: each test starts the app afresh (statics as at launch, empty PlayerPrefs) on a scene of
 // the host, with WWW pointed at an in-process stand-in server.
 using System;
+using System.Collections;
+using System.Runtime.CompilerServices;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Host;
 using StandInServer;
 using UnityEngine;
 using Xunit;
@@ -12,31 +15,45 @@ using Xunit;
 
 public abstract class Harness
 {
-    static readonly WebServer server = StartServer();
+    static readonly WebServer server = new WebServer();
 
-    static WebServer StartServer()
+    static Harness()
     {
-        var s = new WebServer();
-        s.Start(0);
-        Environment.SetEnvironmentVariable("WWW_BASE_URL", s.BaseUrl);
+        server.Start(0);
+        Environment.SetEnvironmentVariable("WWW_BASE_URL", server.BaseUrl);
         Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
         Scenes.Install();
-        return s;
     }
 
     protected static WebServer Server => server;
 
-    /// <summary>A fresh launch: the statics of the game and its plug-ins back to their initial values, no saved prefs.</summary>
+    // The statics of the game and its plug-ins as they stand at launch, before any scene ran.
+    static readonly (FieldInfo Field, object Value)[] launchStatics = new[] { typeof(Game).Assembly, typeof(Facebook.FB).Assembly }
+        .SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters)
+        .SelectMany(t =>
+        {
+            RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+            return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+        })
+        .Where(f => !f.IsLiteral).Select(f => (f, f.GetValue(null))).ToArray();
+
+    /// <summary>A fresh launch: the statics of the game and its plug-ins back to their launch values, no saved prefs.</summary>
     protected static void Launch(string scene = "Prototype")
     {
         Engine.Reset();
-        foreach (var asm in new[] { typeof(Game).Assembly, typeof(FB).Assembly })
-            foreach (var type in asm.GetTypes().Where(t => !t.ContainsGenericParameters))
+        foreach (var (field, value) in launchStatics)
+        {
+            if (field.IsInitOnly)
             {
-                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
-                type.TypeInitializer?.Invoke(null, null);
+                if (value is IList list && !list.IsFixedSize) list.Clear();
+                else if (value is IDictionary map) map.Clear();
             }
+            else if (value is ICollection items && !(value is Array))
+                field.SetValue(null, Activator.CreateInstance(value.GetType(), items));
+            else
+                field.SetValue(null, value is Array array ? array.Clone() : value);
+        }
+        Application.RegisterLogCallback(null);
         PlayerPrefs.DeleteAll();
         Engine.Logs.Clear();
         Engine.OpenedUrls.Clear();
