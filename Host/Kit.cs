@@ -83,11 +83,11 @@ namespace Host
             return b;
         }
 
-        // An AudioSource holding a short silent clip.
-        public static AudioSource Audio(GameObject go, string clip, bool loop = false)
+        // An AudioSource holding a silent clip, one second long unless told otherwise.
+        public static AudioSource Audio(GameObject go, string clip, bool loop = false, int seconds = 1)
         {
             var source = go.AddComponent<AudioSource>();
-            source.clip = AudioClip.Create(clip, 44100, 1, 44100, false);
+            source.clip = AudioClip.Create(clip, 44100 * seconds, 1, 44100, false);
             source.loop = loop;
             return source;
         }

@@ -168,9 +168,10 @@ namespace Host
             Audio(buttons, "press");
             var pressed = buttons.Add<Buttons>();
 
+            // The music runs two minutes, past ColorInvert's 30 s turn.
             var bgm = Root("BGM");
-            Audio(bgm, "music-base", true);
-            var music = Audio(bgm, "music-play", true);
+            Audio(bgm, "music-base", true, 120);
+            var music = Audio(bgm, "music-play", true, 120);
             bgm.Add<BGM>(("TransitionTime", 3f));
 
             var uiCamera = Root("UICamera");

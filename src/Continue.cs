@@ -76,7 +76,7 @@ public class Continue : MonoBehaviour
     private void OnVideoCompleted(ADVERTISE_CODE code)
     {
         // Only the video asked for at the continue offer answers it; banners and other videos don't.
-        if (Service<Game>.Instance.State != GameState.EnterContinue)
+        if (Service<Game>.Instance.State != GameState.EnterContinue || code == ADVERTISE_CODE.BANNER_DISPLAY || code == ADVERTISE_CODE.BANNER_CLICK)
             return;
 		Service<Buttons>.Instance.Pressed();
         if (code == ADVERTISE_CODE.VIDEO_REWARD_OK)

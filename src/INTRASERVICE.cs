@@ -819,9 +819,8 @@ public class INTRASERVICE : MonoBehaviour
                 {
                     string sid = _id.ToString();
                     CTE.STORE_DETAILS xxx = Service<ServiceInApp>.Instance.GetItemInfo(sid);
-                    // Dictionary.Add throws when the item is already present, so this branch
-                    // expects INFO_RECEIVED to arrive only once per run.
-                    InAPP_ITEMInfo.Add(_id, xxx);       // copia a info recebida em Service->SDIS->CFGS->INTRA
+                    // A later INFO_RECEIVED (the scene loaded again) replaces the details.
+                    InAPP_ITEMInfo[_id] = xxx;       // copia a info recebida em Service->SDIS->CFGS->INTRA
                     Debug.Log("* * * (INTRASERVICE) 'InApp' Getting Item Info (" + sid + "): " + InAPP_ITEMInfo[_id].descr);
                 }
                 // done..

@@ -664,7 +664,7 @@ public class ServiceAjax : Service<ServiceAjax>
                             if (childrenNode.Name == "icon") info.url_icon = childrenNode.InnerText;
                         }
                         
-                        if (_id != string.Empty) app_info.Add(_id,info);
+                        if (_id != string.Empty) app_info[_id] = info;
                     }
                 }
             }

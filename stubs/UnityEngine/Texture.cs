@@ -81,13 +81,20 @@ namespace UnityEngine
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
         {
             int sx = (int)source.x, sy = (int)source.y, sw = (int)source.width, sh = (int)source.height;
+            int screenW = Screen.width, screenH = Screen.height;
+            // One blank pixel written straight into the array: a full-screen copy is about a million pixels.
+            Color32 blank = new Color32(0, 0, 0, (byte)(format == TextureFormat.RGB24 ? 255 : 0));
             for (int y = 0; y < sh; y++)
+            {
+                int scrY = sy + y, ty = destY + y;
+                if (scrY < 0 || scrY >= screenH || ty < 0 || ty >= h) continue;
                 for (int x = 0; x < sw; x++)
                 {
-                    int scrX = sx + x, scrY = sy + y;
-                    if (scrX < 0 || scrY < 0 || scrX >= Screen.width || scrY >= Screen.height) continue;
-                    SetPixel(destX + x, destY + y, new Color(0, 0, 0, 0));
+                    int scrX = sx + x, tx = destX + x;
+                    if (scrX < 0 || scrX >= screenW || tx < 0 || tx >= w) continue;
+                    pixels[ty * w + tx] = blank;
                 }
+            }
         }
 
         // A PNG (8-bit grey, grey+alpha, RGB, RGBA or palette, not interlaced) sets the size and pixels.
