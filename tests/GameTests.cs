@@ -113,6 +113,9 @@ public class GameRunTests : GameFlow
         Press("GameOverButton");
         Press("ContinueVideoButton");
         Assert.Equal(GameState.EnterContinue, Game.State);
+        // A banner shown while the video plays is no answer to the offer.
+        INTRASERVICE.myCallBack_Advertise(CTE.ADVERTISE_CODE.BANNER_DISPLAY, CTE.ADVERTISE_SERVICE.STARTAPP);
+        Assert.Equal(GameState.EnterContinue, Game.State);
         Until(() => Game.State == GameState.PostContinue, 300);
         Assert.Equal(5, Level.Steps.Count);
         Assert.True(Get<Player>().Step.IsContinued);

@@ -15,12 +15,10 @@ using Xunit;
 
 public abstract class Harness
 {
-    static readonly WebServer server = new WebServer();
+    static WebServer server;
 
     static Harness()
     {
-        server.Start(0);
-        Environment.SetEnvironmentVariable("WWW_BASE_URL", server.BaseUrl);
         Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
         Scenes.Install();
     }
@@ -53,6 +51,10 @@ public abstract class Harness
             else
                 field.SetValue(null, value is Array array ? array.Clone() : value);
         }
+        server?.Stop();
+        server = new WebServer();
+        server.Start(0);
+        Environment.SetEnvironmentVariable("WWW_BASE_URL", server.BaseUrl);
         Application.RegisterLogCallback(null);
         PlayerPrefs.DeleteAll();
         Engine.Logs.Clear();
