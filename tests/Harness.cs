@@ -1,7 +1,7 @@
 // Test harness: each test starts the app afresh (statics as at launch, empty PlayerPrefs) on a scene of
 // the host, with WWW pointed at an in-process stand-in server.
 using System;
-using System.Collections;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.IO;
 using System.Linq;
@@ -35,26 +35,31 @@ public abstract class Harness
         })
         .Where(f => !f.IsLiteral).Select(f => (f, f.GetValue(null))).ToArray();
 
-    /// <summary>A fresh launch: the statics of the game and its plug-ins back to their launch values, no saved prefs.</summary>
-    protected static void Launch(string scene = "Prototype")
+    /// <summary>A fresh launch: the statics of the game and its plug-ins back to their launch values, no saved prefs, and
+    /// a new stand-in server unless the device's server is kept.</summary>
+    protected static void Launch(string scene = "Prototype", bool sameServer = false)
     {
         Engine.Reset();
         foreach (var (field, value) in launchStatics)
         {
+            bool collection = value != null && !(value is Array) && value.GetType().GetInterfaces()
+                .Any(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(ICollection<>));
             if (field.IsInitOnly)
             {
-                if (value is IList list && !list.IsFixedSize) list.Clear();
-                else if (value is IDictionary map) map.Clear();
+                if (collection) value.GetType().GetMethod("Clear").Invoke(value, null);
             }
-            else if (value is ICollection items && !(value is Array))
-                field.SetValue(null, Activator.CreateInstance(value.GetType(), items));
+            else if (collection)
+                field.SetValue(null, Activator.CreateInstance(value.GetType(), value));
             else
                 field.SetValue(null, value is Array array ? array.Clone() : value);
         }
-        server?.Stop();
-        server = new WebServer();
-        server.Start(0);
-        Environment.SetEnvironmentVariable("WWW_BASE_URL", server.BaseUrl);
+        if (!sameServer)
+        {
+            server?.Stop();
+            server = new WebServer();
+            server.Start(0);
+            Environment.SetEnvironmentVariable("WWW_BASE_URL", server.BaseUrl);
+        }
         Application.RegisterLogCallback(null);
         PlayerPrefs.DeleteAll();
         Engine.Logs.Clear();

@@ -43,6 +43,8 @@ namespace StandInServer
         public int Port { get; private set; }
         /// <summary>When true, every STAT/INFO reply carries CMD=STOP (the client then stops reporting).</summary>
         public bool StopReports { get; set; }
+        /// <summary>When true, every STAT/INFO reply is STS=ERROR and nothing is summed (the client keeps its counters).</summary>
+        public bool RefuseReports { get; set; }
 
         public void Start(int port)
         {
@@ -168,6 +170,7 @@ namespace StandInServer
 
         string Report(Dictionary<string, string> f)
         {
+            if (RefuseReports) return "STS=ERROR;MSG=refused";
             string id = Get(f, "DeviceID");
             Dictionary<string, string> store;
             lock (gate)

@@ -1,0 +1,328 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Facebook;
+using Host;
+using UnityEngine;
+using UnityEngine.Cloud.Analytics;
+using UnityEngine.UI;
+using Xunit;
+
+public abstract class ServicesHarness : Harness
+{
+    // Rows made from one prefab share a name: NAME#N is the Nth.
+    protected static void Tap(string name)
+    {
+        Assert.True(Engine.Click(Report.Find(name)), name + " is not clickable");
+        Frames(1);
+    }
+
+    protected static void Until(Func<bool> done, int frames)
+    {
+        for (int i = 0; i < frames && !done(); i++) Frames(1);
+        Assert.True(done(), "still waiting after " + frames + " frames");
+    }
+
+    protected static GameObject Named(string name) => Engine.SceneObjects.First(g => g.name == name);
+    protected static string TextOf(string name) => Named(name).GetComponent<Text>().text;
+    protected static int Coins => Get<CoinsManager>().coinsAmount;
+
+    // What the server holds for this device and hands back on a redeem (empty reads as 0).
+    protected static int ServerCash() =>
+        int.TryParse(Server.Kept(SystemInfo.deviceUniqueIdentifier).GetValueOrDefault("Cash"), out int c) ? c : 0;
+
+    protected static int Pref(CTE.PPref key) => PlayerPrefs.GetInt(key.ToString());
+    protected static string PrefText(CTE.PPref key) => PlayerPrefs.GetString(key.ToString());
+
+    // A run of the game kit, left alone until the rings pile up.
+    protected static void PlayRunToTheEnd()
+    {
+        Click("PlayButton");
+        Until(() => Report.Clickable(Named("TutorialButton").GetComponent<Button>()), 200);
+        Click("TutorialButton");
+        Until(() => Get<Game>().State == GameState.GameOver, 400);
+    }
+}
+
+public class ServicesJobTests : ServicesHarness
+{
+    [Fact]
+    public void PurchasesGetTheStoreDetailsEndUnpaidPayOnceAndRestore()
+    {
+        Launch();
+        Frames(200);
+        var tier1 = INTRASERVICE.InAPP_ItemGetInfo(KEY.InAPP_ITEM.buy_cash_tier_1);
+        Assert.Equal(("A small pack of coins", "USD", "0.99"), (tier1.descr, tier1.currency, tier1.price));
+
+        Click("StoreButton");
+        Frames(30);
+        // Restore first: it takes the server's last-kept coins, which lack any bought since the last report.
+        int infos = Server.Requests.Count(r => r.EndsWith(" INFO"));
+        Tap("PurchaseView(Clone)#5");
+        Click("StoreBuyButton");
+        Frames(5);
+        Assert.Equal(infos + 1, Server.Requests.Count(r => r.EndsWith(" INFO")));
+        int coins = Coins;
+        Assert.Equal(ServerCash(), coins);
+
+        Tap("PurchaseView(Clone)#2");
+        Click("StoreBuyButton");
+        Frames(5);
+        Assert.Equal(coins, Coins);
+        Assert.Equal(1, Pref(CTE.PPref.Int_BuyERROR));
+        Assert.False(Get<UILoading>().ToggleSimple.Tween.IsOn);
+
+        // The store takes no new purchase for 10 s after one starts.
+        Frames(600);
+        AndroidInAppPurchaseManager.PayNextPurchaseForTest();
+        Click("StoreBuyButton");
+        Frames(60); // and the receipt check, which the stand-in server denies
+        Assert.Equal(coins + 100, Coins);
+        Assert.Equal((coins + 100).ToString(), TextOf("CoinsText"));
+        Assert.Equal(coins + 100, Pref(CTE.PPref.Int_Cash));
+        Assert.Equal(1, Pref(CTE.PPref.Int_BuyCashTier1));
+        Assert.Contains("Purchase completed", Get<UIPopup>().Message.text);
+    }
+
+    [Fact]
+    public void GameCenterSignsInAndKeepsScoresAndAchievements()
+    {
+        Launch("BaseTutorial");
+        Frames(60);
+        Assert.True(INTRASERVICE.GameCenter_IsReady());
+        Engine.PressGui("+Scr");
+        Frames(1);
+        Engine.PressGui("+Ach");
+        Frames(2);
+        Assert.Contains(Engine.Gui, i => i.Text == "GAME CENTER: Score=10  Medals=10");
+        var remote = SA_Singleton<UM_GameServiceManager>.Instance;
+        Assert.Equal(10, remote.GetCurrentPlayerScore("SCORE", UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL).LongScore);
+        Assert.Equal(10f, remote.GetAchievementProgress("Achv_10_MATCH"));
+
+        // A fraction tells an achievement read apart from a leaderboard read (a whole number).
+        INTRASERVICE.GameCenter_AchievementSet(KEY.GameCenter_Achievements_Itens.Achv_15_SINGLE, 2.5f);
+        INTRASERVICE.GameCenter_Update();
+        Frames(2);
+        Assert.Equal(2.5f, INTRASERVICE.GameCenter_AchievementGet(KEY.GameCenter_Achievements_Itens.Achv_15_SINGLE));
+        Assert.Equal(10, INTRASERVICE.GameCenter_LeaderboardGet(KEY.GameCenter_Leaderboard_Itens.SCORE, true));
+        Assert.Equal(10, INTRASERVICE.GameCenter_LeaderboardGet(KEY.GameCenter_Leaderboard_Itens.SCORE));
+    }
+
+    [Fact]
+    public void FacebookLoginShowsTheNextFriendAndTheRunEndSavesTheScore()
+    {
+        Launch();
+        Frames(200);
+        Click("OptionsButton");
+        Frames(15);
+        FB.CancelNextLoginForTest();
+        Click("FacebookButton");
+        Frames(20);
+        Click("PopupYesButton");
+        Frames(20);
+        Assert.False(INTRASERVICE.Facebook_IsLogged());
+        Assert.False(Get<UILoading>().ToggleSimple.Tween.IsOn);
+
+        Click("MenuPlayButton");
+        Frames(20);
+        Click("PopupYesButton");
+        Frames(30);
+        Assert.True(INTRASERVICE.Facebook_IsLogged());
+        Assert.Equal(UIScenes.Tutorial, Get<UIScene>().Scene);
+        Assert.Equal(120, Get<ScoreManager>().highscore);
+        var picture = Named("NextFriendPicture").GetComponent<RawImageLoader>();
+        Assert.Equal("210", TextOf("NextFriendScore"));
+        Assert.EndsWith("/10000000000004.png", picture.Url);
+
+        PlayRunToTheEnd();
+        Frames(5);
+        Assert.Equal(120, INTRASERVICE.Facebook_GetUserStruct().Score);
+        Assert.Equal("120", TextOf("NextFriendScore"));
+        Assert.EndsWith("/10000000000001.png", picture.Url);
+
+        INTRASERVICE.Facebook_Logout();
+        Assert.False(FB.IsLoggedIn);
+    }
+
+    [Fact]
+    public void PushRegistersSchedulesCancelsAndKeepsTheEchoMessage()
+    {
+        Launch("BaseTutorial");
+        Frames(100);
+        Assert.True(INTRASERVICE.PushNotification_IsReady());
+        string id = INTRASERVICE.PushNotification_GetKey();
+        Assert.StartsWith("local-gcm-", id);
+        Assert.Equal(id, PrefText(CTE.PPref.Str_PushID));
+        Assert.True(Logged("Message:OK (PushID Sent!)"));
+
+        Engine.PressGui("LOCAL");
+        Frames(1);
+        Engine.PressGui("LOCAL");
+        Frames(1);
+        Assert.Equal(2, UM_NotificationController.Scheduled.Count(n => n.Text == "AVISO !" && n.DelaySeconds == 15));
+        Engine.PressGui("CANC DLY");
+        Frames(1);
+        Assert.Empty(UM_NotificationController.Scheduled);
+
+        Engine.PressGui("SET PUSH");
+        Frames(1);
+        Assert.Equal(("111", "CUSTOM", "IAM BACK", "0"), (PrefText(CTE.PPref.Str_PushMsgID), PrefText(CTE.PPref.Str_PushMsgType),
+            PrefText(CTE.PPref.Str_PushMsgText), PrefText(CTE.PPref.Str_PushMsgWait)));
+    }
+
+    [Fact]
+    public void AnalyticsValuesAreSetAddedReadPooledAndSent()
+    {
+        Launch("BaseTutorial");
+        Frames(10);
+        Engine.PressGui("VALUE");
+        Frames(1);
+        INTRASERVICE.Analytics_TriggerValueAdd(ANA.PPref.DeadZombiesPerExplosion);
+        INTRASERVICE.Analytics_TriggerValueSet(ANA.PPref.ShareVideo, true);
+        INTRASERVICE.Analytics_TriggerValueSet(ANA.PPref.RateUsOptions, "five");
+        Assert.Equal(2, INTRASERVICE.Analytics_TriggerValueGetInt(ANA.PPref.DeadZombiesPerExplosion));
+        Assert.True(INTRASERVICE.Analytics_TriggerValueGetBool(ANA.PPref.ShareVideo));
+        Assert.Equal("five", INTRASERVICE.Analytics_TriggerValueGetStr(ANA.PPref.RateUsOptions));
+
+        Engine.PressGui("POOL");
+        Frames(1);
+        Engine.PressGui("SEND");
+        Frames(1);
+        var pooled = UnityAnalytics.Events.Last(e => e.Name == "Playing");
+        Assert.Equal(2, Assert.Single(pooled.Data, kv => kv.Key == "INT_DeadZombiesPerExplosion").Value);
+
+        INTRASERVICE.Analytics_TriggerSendAll();
+        var all = UnityAnalytics.Events.Last().Data;
+        Assert.Equal("GameOver", UnityAnalytics.Events.Last().Name);
+        Assert.Equal(2, all["DeadZombiesPerExplosion"]);
+        Assert.Equal(Enum.GetNames(typeof(ANA.PPref)).Length, all.Count);
+    }
+
+    [Fact]
+    public void EveryplayRecordsARunAndTheShareButtonAndRewardUpload()
+    {
+        Launch();
+        Frames(200);
+        PlayRunToTheEnd();
+        Assert.Equal(1, Pref(CTE.PPref.Int_EveryplayRec));
+        Assert.False(INTRASERVICE.Everyplay_IsRecording());
+
+        Click("MenuPlayButton");
+        Frames(20);
+        Click("PopupNoButton");
+        Frames(30);
+        Click("TutorialPlayButton");
+        Frames(30);
+        var reward = TextOf("RewardMessage");
+        // The reward is drawn at random at each game over: replay until it is the shared video.
+        for (int i = 0; i < 40 && (i == 0 || reward != "Share your run: 30 coins"); i++)
+        {
+            if (i > 0) { Click("ReplayButton"); Frames(30); }
+            Click("GameplayEndButton");
+            Frames(30);
+            Click("ContinueNoButton");
+            Frames(30);
+            reward = TextOf("RewardMessage");
+        }
+        Assert.Equal("Share your run: 30 coins", reward);
+
+        // Everyplay uploads only a finished recording.
+        var share = Named("ShareVideoButton").GetComponent<Button>();
+        Click("ShareVideoButton");
+        Frames(70);
+        Assert.False(share.interactable);
+        Assert.Equal(1, Pref(CTE.PPref.Int_EveryplayShare));
+
+        int coins = Coins;
+        Click("RewardButton");
+        Frames(70);
+        Assert.Equal(coins + 30, Coins);
+        Assert.Equal("Thanks for sharing!", Get<UIPopup>().Title.text);
+    }
+
+    [Fact]
+    public void CoinsFollowTheBalanceTheVideoRewardAndABuy()
+    {
+        Launch();
+        Frames(200);
+        int coins = ServerCash();
+        Assert.Equal(coins, Coins);
+        Assert.Equal(coins.ToString(), TextOf("CoinsText"));
+
+        Click("StoreButton");
+        Frames(30);
+        Tap("PurchaseView(Clone)#1");
+        Click("StoreBuyButton");
+        Until(() => Coins == coins + 50, 300);
+        Assert.Equal((coins + 50).ToString(), TextOf("CoinsText"));
+        Assert.Equal(coins + 50, Pref(CTE.PPref.Int_Cash));
+        Assert.Equal("Thanks for watching!", Get<UIPopup>().Title.text);
+
+        Click("PopupYesButton");
+        Frames(20);
+        Click("StoreBackButton");
+        Frames(30);
+        Click("SkinsButton");
+        Frames(30);
+        Tap("CollectableView(Clone)#2");
+        Click("SkinsBuyButton");
+        Frames(20);
+        Click("PopupYesButton");
+        Frames(20);
+        Assert.Equal(coins, Coins);
+        Assert.Equal(coins.ToString(), TextOf("CoinsText"));
+        Assert.Equal(coins, Pref(CTE.PPref.Int_Cash));
+    }
+}
+
+public class ServicesRuleTests : ServicesHarness
+{
+    [Fact]
+    public void OwnedItemsAreOneDigitEachInAStringPerList()
+    {
+        Launch();
+        Assert.All(Enum.GetValues<OWN.SKIN>(), s => Assert.Equal(0, INTRASERVICE.Owned_StoreList(s)));
+
+        Assert.Equal(7, INTRASERVICE.Owned_StoreList(OWN.INVENTORY.Hat, 7));
+        Assert.Equal(3, INTRASERVICE.Owned_StoreList(OWN.LEVEL.Mario, 3));
+        Assert.Equal(1, INTRASERVICE.Owned_StoreList(OWN.SKIN.Deadriner, 1));
+        Assert.Equal(("070", "003"), (PrefText(CTE.PPref.Str_OwnedInventory), PrefText(CTE.PPref.Str_OwnedLevel)));
+        Assert.Equal(new string('0', 20) + "1", PrefText(CTE.PPref.Str_OwnedSkin));
+        Assert.Equal((0, 7, 0), (INTRASERVICE.Owned_StoreList(OWN.INVENTORY.Cape), INTRASERVICE.Owned_StoreList(OWN.INVENTORY.Hat),
+            INTRASERVICE.Owned_StoreList(OWN.INVENTORY.Stick)));
+
+        Assert.Equal(0, INTRASERVICE.Owned_StoreList(OWN.ATTRIBUTE.MoreTime, 10));
+        Assert.Equal("", PrefText(CTE.PPref.Str_OwnedAttribute));
+
+        INTRASERVICE.Owned_CompareItemWithServer(CTE.OWN_TYPE.INVENTORY, "205");
+        Assert.Equal((2, 0, 5), (INTRASERVICE.Owned_StoreList(OWN.INVENTORY.Cape), INTRASERVICE.Owned_StoreList(OWN.INVENTORY.Hat),
+            INTRASERVICE.Owned_StoreList(OWN.INVENTORY.Stick)));
+        Assert.Equal(3, INTRASERVICE.Owned_StoreList(OWN.LEVEL.Mario));
+    }
+
+    [Fact]
+    public void ServicePrefsAreKeptUnderTheirNamesWithTheirTypes()
+    {
+        Launch();
+        Frames(200);
+        foreach (var key in Enum.GetNames<CTE.PPref>())
+            Assert.True(key.StartsWith("Int_") ? PlayerPrefs.GetInt(key, int.MinValue) != int.MinValue : PlayerPrefs.GetString(key, null) != null,
+                key + " is missing or of another type");
+        Assert.Equal((KEY.appName, KEY.appVersion, "ANDROID"), (PrefText(CTE.PPref.Str_AppName), PrefText(CTE.PPref.Str_Version), PrefText(CTE.PPref.Str_OS)));
+        Assert.Equal(INTRASERVICE.PushNotification_GetKey(), PrefText(CTE.PPref.Str_PushID));
+
+        INTRASERVICE.Analytics_TriggerValueSet(ANA.PPref.StoreContinue, 4);
+        INTRASERVICE.Analytics_TriggerValueSet(ANA.PPref.StoreContinue, true);
+        INTRASERVICE.Analytics_TriggerValueSet(ANA.PPref.InAppAccess, false);
+        Assert.Equal((4, 1, 0), (PlayerPrefs.GetInt("INT_StoreContinue", -1), PlayerPrefs.GetInt("BOO_StoreContinue", -1), PlayerPrefs.GetInt("BOO_InAppAccess", -1)));
+        INTRASERVICE.Analytics_TriggerPool(ANA.PPref.StoreContinue);
+        INTRASERVICE.Analytics_TriggerPool(ANA.PPref.InAppAccess);
+        INTRASERVICE.Analytics_TriggerValueSet(ANA.PPref.StoreContinue, "many");
+        INTRASERVICE.Analytics_TriggerSendPool();
+        INTRASERVICE.Analytics_TriggerPool(ANA.PPref.StoreContinue);
+        INTRASERVICE.Analytics_TriggerSendPool();
+        var sent = UnityAnalytics.Events.Where(e => e.Name == "Playing").Select(e => e.Data).ToList();
+        Assert.Equal(new Dictionary<string, object> { ["INT_StoreContinue"] = 4, ["BOO_InAppAccess"] = "false" }, sent[^2]);
+        Assert.Equal(new Dictionary<string, object> { ["STR_StoreContinue"] = "many" }, sent[^1]);
+    }
+}
