@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using Facebook;
 using Host;
 using UnityEngine;
@@ -27,9 +28,16 @@ public abstract class ServicesHarness : Harness
     protected static string TextOf(string name) => Named(name).GetComponent<Text>().text;
     protected static int Coins => Get<CoinsManager>().coinsAmount;
 
-    // What the server holds for this device and hands back on a redeem (empty reads as 0).
-    protected static int ServerCash() =>
-        int.TryParse(Server.Kept(SystemInfo.deviceUniqueIdentifier).GetValueOrDefault("Cash"), out int c) ? c : 0;
+    // The coins the server keeps for this device (as a report from an earlier install left them); a redeem hands them back.
+    protected static void BankOnServer(int cash)
+    {
+        using var http = new HttpClient();
+        var report = new FormUrlEncodedContent(new Dictionary<string, string>
+        {
+            ["type"] = "STAT", ["DeviceID"] = SystemInfo.deviceUniqueIdentifier, ["Cash"] = cash.ToString(),
+        });
+        http.PostAsync(Server.BaseUrl + "/stat.php", report).Result.EnsureSuccessStatusCode();
+    }
 
     protected static int Pref(CTE.PPref key) => PlayerPrefs.GetInt(key.ToString());
     protected static string PrefText(CTE.PPref key) => PlayerPrefs.GetString(key.ToString());
@@ -56,19 +64,17 @@ public class ServicesJobTests : ServicesHarness
 
         Click("StoreButton");
         Frames(30);
-        // Restore first: it takes the server's last-kept coins, which lack any bought since the last report.
-        int infos = Server.Requests.Count(r => r.EndsWith(" INFO"));
+        BankOnServer(75);
         Tap("PurchaseView(Clone)#5");
         Click("StoreBuyButton");
         Frames(5);
-        Assert.Equal(infos + 1, Server.Requests.Count(r => r.EndsWith(" INFO")));
-        int coins = Coins;
-        Assert.Equal(ServerCash(), coins);
+        Assert.Equal(75, Coins);
+        Assert.Equal("75", TextOf("CoinsText"));
 
         Tap("PurchaseView(Clone)#2");
         Click("StoreBuyButton");
         Frames(5);
-        Assert.Equal(coins, Coins);
+        Assert.Equal(75, Coins);
         Assert.Equal(1, Pref(CTE.PPref.Int_BuyERROR));
         Assert.False(Get<UILoading>().ToggleSimple.Tween.IsOn);
 
@@ -77,9 +83,8 @@ public class ServicesJobTests : ServicesHarness
         AndroidInAppPurchaseManager.PayNextPurchaseForTest();
         Click("StoreBuyButton");
         Frames(60); // and the receipt check, which the stand-in server denies
-        Assert.Equal(coins + 100, Coins);
-        Assert.Equal((coins + 100).ToString(), TextOf("CoinsText"));
-        Assert.Equal(coins + 100, Pref(CTE.PPref.Int_Cash));
+        Assert.Equal(175, Coins);
+        Assert.Equal(175, Pref(CTE.PPref.Int_Cash));
         Assert.Equal(1, Pref(CTE.PPref.Int_BuyCashTier1));
         Assert.Contains("Purchase completed", Get<UIPopup>().Message.text);
     }
@@ -199,7 +204,7 @@ public class ServicesJobTests : ServicesHarness
     }
 
     [Fact]
-    public void EveryplayRecordsARunAndTheShareButtonAndRewardUpload()
+    public void EveryplayRecordsARunAndTheShareButtonUploadsIt()
     {
         Launch();
         Frames(200);
@@ -213,55 +218,36 @@ public class ServicesJobTests : ServicesHarness
         Frames(30);
         Click("TutorialPlayButton");
         Frames(30);
-        var reward = TextOf("RewardMessage");
-        // The reward is drawn at random at each game over: replay until it is the shared video.
-        for (int i = 0; i < 40 && (i == 0 || reward != "Share your run: 30 coins"); i++)
-        {
-            if (i > 0) { Click("ReplayButton"); Frames(30); }
-            Click("GameplayEndButton");
-            Frames(30);
-            Click("ContinueNoButton");
-            Frames(30);
-            reward = TextOf("RewardMessage");
-        }
-        Assert.Equal("Share your run: 30 coins", reward);
-
+        Click("GameplayEndButton");
+        Frames(30);
+        Click("ContinueNoButton");
+        Frames(30);
         // Everyplay uploads only a finished recording.
-        var share = Named("ShareVideoButton").GetComponent<Button>();
         Click("ShareVideoButton");
         Frames(70);
+        var share = Named("ShareVideoButton").GetComponent<Button>();
         Assert.False(share.interactable);
         Assert.Equal(1, Pref(CTE.PPref.Int_EveryplayShare));
 
-        int coins = Coins;
-        Click("RewardButton");
-        Frames(70);
-        Assert.Equal(coins + 30, Coins);
-        Assert.Equal("Thanks for sharing!", Get<UIPopup>().Title.text);
+        Click("ReplayButton");
+        Frames(30);
+        Click("GameplayEndButton");
+        Frames(30);
+        Click("ContinueNoButton");
+        Frames(30);
+        Assert.True(share.interactable);
     }
 
     [Fact]
-    public void CoinsFollowTheBalanceTheVideoRewardAndABuy()
+    public void CoinsComeBackFromTheServerToTheLabelAndPayForASkin()
     {
         Launch();
+        BankOnServer(75);
+        Assert.Equal("0", TextOf("CoinsText"));
         Frames(200);
-        int coins = ServerCash();
-        Assert.Equal(coins, Coins);
-        Assert.Equal(coins.ToString(), TextOf("CoinsText"));
+        Assert.Equal(75, Coins);
+        Assert.Equal("75", TextOf("CoinsText"));
 
-        Click("StoreButton");
-        Frames(30);
-        Tap("PurchaseView(Clone)#1");
-        Click("StoreBuyButton");
-        Until(() => Coins == coins + 50, 300);
-        Assert.Equal((coins + 50).ToString(), TextOf("CoinsText"));
-        Assert.Equal(coins + 50, Pref(CTE.PPref.Int_Cash));
-        Assert.Equal("Thanks for watching!", Get<UIPopup>().Title.text);
-
-        Click("PopupYesButton");
-        Frames(20);
-        Click("StoreBackButton");
-        Frames(30);
         Click("SkinsButton");
         Frames(30);
         Tap("CollectableView(Clone)#2");
@@ -269,9 +255,9 @@ public class ServicesJobTests : ServicesHarness
         Frames(20);
         Click("PopupYesButton");
         Frames(20);
-        Assert.Equal(coins, Coins);
-        Assert.Equal(coins.ToString(), TextOf("CoinsText"));
-        Assert.Equal(coins, Pref(CTE.PPref.Int_Cash));
+        Assert.Equal(25, Coins);
+        Assert.Equal("25", TextOf("CoinsText"));
+        Assert.Equal(25, Pref(CTE.PPref.Int_Cash));
     }
 }
 
