@@ -117,6 +117,14 @@ public class AdsTests : AdsBase
         Assert.True(Logged("InApp CALLBACK PURCHASE ERROR"));
         Assert.Equal(1, Pref(P.Int_BuyERROR));
 
+        Frames(600); // the store takes a new purchase once the last one timed out
+        Server.GrantNextReceipt();
+        AndroidInAppPurchaseManager.PayNextPurchaseForTest();
+        Engine.PressGui("CASH 1");
+        Frames(5);
+        Assert.Equal(receipts + 2, Server.Requests.Count(r => r.EndsWith(" RECP")));
+        Assert.Equal(1, Pref(P.Int_BuyERROR));
+
         Engine.PressGui("AUTO");
         Frames(2);
         Engine.PressGui("RATE");
@@ -228,6 +236,7 @@ public class AdsRulesTests : AdsBase
         INTRASERVICE.AdsInit_ServiceVungle();
         Frames(5);
         SetLocal(Local.Config_LAST_PRIORITY_LIST_RECEIVED_VIDEO, "VIDEO_VUNGLE,VIDEO_UNITYADS");
+        Vungle.NextViewIncompleteForTest();
         INTRASERVICE.AdsVideo_Play();
         Assert.Equal(1, Pref(P.Int_VideoShow_Vungle));
 
@@ -239,6 +248,10 @@ public class AdsRulesTests : AdsBase
         INTRASERVICE.AdsVideo_Play();
         Assert.Equal(1, Pref(P.Int_VideoShow_UnityAds));
         Assert.Equal(2, Pref(P.Int_VideoShow));
+
+        Frames(60); // Vungle's video was closed before its end
+        Assert.Equal(1, Pref(P.Int_VideoError));
+        Assert.Equal(0, Pref(P.Int_VideoDone));
     }
 
     [Fact]

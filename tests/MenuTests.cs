@@ -53,7 +53,7 @@ public class MenuTests : MenuBase
         Click("SkinsButton"); Frames(20);
         Engine.PressKey(KeyCode.Escape); Frames(20);
         Assert.Equal(UIScenes.Intro, Scene);
-        // Game.Update quits on every Escape as well (a fault in src, reported); only UIQuit's quit is checked below.
+        // Game.Update quits on any Escape too; only UIQuit's quit is checked below.
         Engine.QuitRequested = false;
         MenuRunToGameover();
         Assert.Equal(UIScenes.Gameover, Scene);

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine.Cloud.Analytics
 {
-    public enum Gender { Male, Female, Unknown }
+    public enum Gender { Female = 1 }
 
     public enum AnalyticsResult { Ok, NotInitialized }
 

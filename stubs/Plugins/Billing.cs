@@ -63,13 +63,11 @@ public class GooglePurchaseTemplate
 
 public class GoogleProductTemplate
 {
-    public string SKU { get; }
     public string Title { get; }
     public string OriginalJson { get; }
 
     internal GoogleProductTemplate(CatalogProduct p)
     {
-        SKU = p.Sku;
         Title = p.Title;
         OriginalJson = JsonCodec.Serialize(new Dictionary<string, object>
         {
@@ -188,7 +186,6 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 public class UM_BillingConnectionResult
 {
     public bool isSuccess { get; }
-    internal UM_BillingConnectionResult(bool isSuccess) { this.isSuccess = isSuccess; }
 }
 
 public class UM_InAppProduct
@@ -214,7 +211,6 @@ public class UM_InAppProduct
 public class IOS_StoreKitPurchaseInfo
 {
     public string Receipt { get; }
-    internal IOS_StoreKitPurchaseInfo(string receipt) { Receipt = receipt; }
 }
 
 public class UM_PurchaseResult
@@ -222,13 +218,6 @@ public class UM_PurchaseResult
     public bool isSuccess { get; }
     public UM_InAppProduct product { get; }
     public IOS_StoreKitPurchaseInfo IOS_PurchaseInfo { get; }
-
-    internal UM_PurchaseResult(bool isSuccess, UM_InAppProduct product, string receipt)
-    {
-        this.isSuccess = isSuccess;
-        this.product = product;
-        IOS_PurchaseInfo = new IOS_StoreKitPurchaseInfo(receipt);
-    }
 }
 
 public class UM_InAppPurchaseManager : SA_Singleton<UM_InAppPurchaseManager>

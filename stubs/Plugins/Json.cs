@@ -15,7 +15,6 @@ namespace ANMiniJSON
 {
     public static class Json
     {
-        public static object Deserialize(string json) => StandInSupport.JsonCodec.Deserialize(json);
         public static string Serialize(object obj) => StandInSupport.JsonCodec.Serialize(obj);
     }
 }
@@ -25,7 +24,6 @@ namespace MiniJSONV
     public static class Json
     {
         public static object Deserialize(string json) => StandInSupport.JsonCodec.Deserialize(json);
-        public static string Serialize(object obj) => StandInSupport.JsonCodec.Serialize(obj);
     }
 }
 

@@ -43,12 +43,11 @@ public class GoogleCloudMessageService : SA_Singleton<GoogleCloudMessageService>
 public class UM_ScheduledNotification
 {
     public int Id { get; }
-    public string Title { get; }
     public string Text { get; }
     public int DelaySeconds { get; }
-    internal UM_ScheduledNotification(int id, string title, string text, int delaySeconds)
+    internal UM_ScheduledNotification(int id, string text, int delaySeconds)
     {
-        Id = id; Title = title; Text = text; DelaySeconds = delaySeconds;
+        Id = id; Text = text; DelaySeconds = delaySeconds;
     }
 }
 
@@ -64,7 +63,7 @@ public class UM_NotificationController : SA_Singleton<UM_NotificationController>
     /// <summary>Ids count up from 1.</summary>
     public int ScheduleLocalNotification(string title, string message, int seconds)
     {
-        var n = new UM_ScheduledNotification(++lastId, title, message, seconds);
+        var n = new UM_ScheduledNotification(++lastId, message, seconds);
         Scheduled.Add(n);
         return n.Id;
     }
@@ -76,7 +75,6 @@ public class UM_NotificationController : SA_Singleton<UM_NotificationController>
 public class IOSNotificationDeviceToken
 {
     public string tokenString { get; }
-    internal IOSNotificationDeviceToken(string token) { tokenString = token; }
 }
 
 public class IOSNotificationController

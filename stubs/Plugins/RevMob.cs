@@ -7,7 +7,6 @@ public class RevMob
 {
     public enum Position { TOP, BOTTOM }
 
-    static int lastBannerId;
     readonly string listenerName;
 
     RevMob(string listenerName) { this.listenerName = listenerName; }
@@ -26,7 +25,7 @@ public class RevMob
 
     public RevMobBanner CreateBanner(Position position)
     {
-        var banner = new RevMobBanner(this, ++lastBannerId, position);
+        var banner = new RevMobBanner(this);
         Send("AdDidReceive", "Banner");
         return banner;
     }
@@ -45,12 +44,10 @@ public class RevMobBanner
 {
     readonly RevMob session;
 
-    public int Id { get; }
-    public RevMob.Position Position { get; }
     public bool IsShown { get; private set; }
     public bool IsReleased { get; private set; }
 
-    internal RevMobBanner(RevMob session, int id, RevMob.Position position) { this.session = session; Id = id; Position = position; }
+    internal RevMobBanner(RevMob session) { this.session = session; }
 
     public void Show()
     {

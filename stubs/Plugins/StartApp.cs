@@ -20,14 +20,11 @@ namespace StartApp
         /// <summary>The game component the SDK sends its messages to, by method name.</summary>
         const string Receiver = "ServiceStartApp";
 
-        static bool initialized, videoLoaded, interstitialLoaded, nextVideoIncomplete;
+        static bool initialized, videoLoaded, interstitialLoaded;
         static VideoListener videoListener;
 
         /// <summary>Banner positions currently on screen.</summary>
         public static readonly HashSet<BannerPosition> BannersShown = new HashSet<BannerPosition>();
-
-        /// <summary>Test switch: the next rewarded video shown is closed before its end (no onVideoCompleted).</summary>
-        public static void NextVideoIncompleteForTest() => nextVideoIncomplete = true;
 
         public static void init()
         {
@@ -54,13 +51,11 @@ namespace StartApp
             if (videoLoaded)
             {
                 videoLoaded = false;
-                bool completes = !nextVideoIncomplete;
-                nextVideoIncomplete = false;
                 Debug.Log("StartApp: showing a rewarded video");
                 Engine.Later(PlaySeconds, () =>
                 {
-                    Debug.Log(completes ? "StartApp: video watched to the end" : "StartApp: video closed before the end");
-                    if (completes) videoListener?.onVideoCompleted();
+                    Debug.Log("StartApp: video watched to the end");
+                    videoListener?.onVideoCompleted();
                 });
             }
             else if (interstitialLoaded)

@@ -14,7 +14,7 @@ public abstract class SA_Singleton<T> where T : SA_Singleton<T>, new()
 
 public static class UM_AdManager
 {
-    sealed class Banner { public TextAnchor Anchor; public bool Loaded, Shown; }
+    sealed class Banner { public bool Loaded, Shown; }
 
     static readonly Dictionary<int, Banner> banners = new();
     static int lastId;
@@ -29,7 +29,7 @@ public static class UM_AdManager
     public static int CreateAdBanner(TextAnchor anchor)
     {
         int id = ++lastId;
-        var banner = new Banner { Anchor = anchor };
+        var banner = new Banner();
         banners[id] = banner;
         Engine.Later(0, () => banner.Loaded = true);
         return id;

@@ -79,11 +79,6 @@ namespace StandInServer
             lock (gate) grantedReceipts++;
         }
 
-        public IReadOnlyList<string> DeviceIds
-        {
-            get { lock (gate) return counters.Keys.Union(kept.Keys).ToList(); }
-        }
-
         /// <summary>Summed counters of a device (Awake, Play, ... and the latest TimeGameTot / highest TimeGameMax).</summary>
         public IReadOnlyDictionary<string, long> Counters(string deviceId)
         {

@@ -46,33 +46,24 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Engine.Log(LogType.Log, message, ""); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Engine.Log(LogType.Warning, message, ""); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Engine.Log(LogType.Error, message, ""); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception)
         {
             Engine.Log(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
         }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
     }
 
     public static class Time
     {
         public static float time { get { return (float)Engine.Now; } }
         public static float deltaTime { get { return Engine.Delta; } }
-        public static float unscaledTime { get { return (float)Engine.Now; } }
-        public static float unscaledDeltaTime { get { return Engine.Delta; } }
-        public static float realtimeSinceStartup { get { return (float)Engine.Now; } }
-        public static int frameCount { get { return Engine.FrameCount; } }
     }
 
     // What Engine.PressMouse / PressKey pressed, during the next frame only.
     public static class Input
     {
         public static bool GetMouseButtonDown(int button) { return Engine.MouseDown(button); }
-        public static bool GetMouseButton(int button) { return Engine.MouseDown(button); }
         public static bool GetKeyDown(KeyCode key) { return Engine.KeyDown(key); }
     }
 

@@ -20,16 +20,14 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
-        [System.NonSerialized] bool playing, paused;
+        [System.NonSerialized] bool playing;
         [System.NonSerialized] float position;
 
-        public bool isPlaying { get { return playing && !paused; } }
+        public bool isPlaying { get { return playing; } }
         public float time { get { return position; } set { position = value; } }
 
-        public void Play() { playing = true; paused = false; position = 0f; }
-        public void Stop() { playing = false; paused = false; position = 0f; }
-        public void Pause() { paused = true; }
+        public void Play() { playing = true; position = 0f; }
+        public void Stop() { playing = false; position = 0f; }
 
         internal void Advance(float dt)
         {

@@ -8,19 +8,13 @@ namespace UnityEngine.EventSystems
         void OnPointerClick(PointerEventData eventData);
     }
 
-    public class BaseEventData
-    {
-        public bool used { get; private set; }
-        public void Use() { used = true; }
-    }
+    public class BaseEventData { }
 
     // The real one takes an EventSystem; here a click is all there is (left button, one click).
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum InputButton { Left = 0 }
         public InputButton button = InputButton.Left;
-        public int clickCount = 1;
-        public Vector2 position;
         public PointerEventData() { }
     }
 
@@ -34,7 +28,5 @@ namespace UnityEngine.EventSystems
 
         // Active in the hierarchy and enabled.
         public virtual bool IsActive() { return isActiveAndEnabled; }
-
-        public bool IsDestroyed() { return this == null; }
     }
 }

@@ -14,8 +14,6 @@ namespace UnityEngine.Events
         // Removes every registration of the same target and method (delegate equality), as Unity does.
         public void RemoveListener(UnityAction call) { listeners.RemoveAll(l => l.Equals(call)); }
 
-        public void RemoveAllListeners() { listeners.Clear(); }
-
         // Listeners run in the order they were added; changes made during the call apply from the next one.
         public void Invoke()
         {

@@ -42,7 +42,6 @@ namespace UnityEngine
         public GUIStyle button { get; set; } = GUIStyle.Named("button", SkinText, false);
         public GUIStyle label { get; set; } = GUIStyle.Named("label", SkinText, true);
         public GUIStyle textArea { get; set; } = GUIStyle.Named("textarea", SkinText, true);
-        public GUIStyle box { get; set; } = GUIStyle.Named("box", SkinText, true);
     }
 
     public static class GUI
@@ -54,8 +53,6 @@ namespace UnityEngine
             set { s_Skin = value; }
         }
 
-        public static bool Button(Rect position, string text) { return Button(position, text, skin.button); }
-
         // True (once) when Engine.PressGui queued this text.
         public static bool Button(Rect position, string text, GUIStyle style)
         {
@@ -65,10 +62,8 @@ namespace UnityEngine
             return true;
         }
 
-        public static void Label(Rect position, string text) { Label(position, text, skin.label); }
         public static void Label(Rect position, string text, GUIStyle style) { Record("Label", text, style); }
 
-        public static string TextArea(Rect position, string text) { return TextArea(position, text, skin.textArea); }
         public static string TextArea(Rect position, string text, GUIStyle style)
         {
             Record("TextArea", text, style);

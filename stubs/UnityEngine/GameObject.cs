@@ -14,7 +14,6 @@ namespace UnityEngine
         internal bool live;    // the activation last applied (Awake/OnEnable sent)
         internal bool dying;   // being destroyed
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, typeof(Transform), false, true) { }
         public GameObject(string name, params Type[] components) : this(name, typeof(Transform), false, true)
         {
@@ -62,8 +61,7 @@ namespace UnityEngine
                 return type.IsInstanceOfType(tr) ? tr : null;
             }
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             Engine.Register(c);
@@ -93,7 +91,6 @@ namespace UnityEngine
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-        public Component[] GetComponents(Type type) { var l = new List<Component>(); Collect(type, l, false); return l.ToArray(); }
         public T[] GetComponents<T>() { var l = new List<T>(); Collect(l, false); return l.ToArray(); }
 
         void Collect<T>(List<T> list, bool first)
@@ -121,19 +118,6 @@ namespace UnityEngine
                 if (includeInactive || t.gameObject.activeInHierarchy) visit(t.gameObject);
         }
 
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            var l = new List<Component>();
-            Descend(g => { if (l.Count == 0) g.Collect(type, l, true); }, includeInactive);
-            return l.Count > 0 ? l[0] : null;
-        }
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            var l = new List<Component>(); Descend(g => g.Collect(type, l, false), includeInactive); return l.ToArray();
-        }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -147,10 +131,6 @@ namespace UnityEngine
             return l.Count > 0 ? l[0] : null;
         }
         public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-        public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
-        {
-            var l = new List<Component>(); Ascend(g => g.Collect(type, l, false), includeInactive); return l.ToArray();
-        }
         public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
         public T[] GetComponentsInParent<T>(bool includeInactive)
         {

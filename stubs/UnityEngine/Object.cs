@@ -19,7 +19,6 @@ namespace UnityEngine
         internal virtual void SetName(string value) { objName = value ?? ""; }
         public string name { get { return GetName(); } set { SetName(value); } }
 
-        public int GetInstanceID() { return id; }
         public override string ToString() { return IsNull(this) ? "null" : name + " (" + GetType().FullName + ")"; }
 
         static bool IsNull(Object o) { return o is null || o.destroyed; }
@@ -38,8 +37,7 @@ namespace UnityEngine
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.QueueDestroy(obj, t); }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, false, default(Vector3), default(Quaternion)); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, true, position, rotation); }
+        public static Object Instantiate(Object original) { return Cloner.Clone(original); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
         internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.id = ++nextId; return o; }
@@ -47,7 +45,6 @@ namespace UnityEngine
         // Active scene objects only, never prefab assets.
         public static Object FindObjectOfType(Type type) { foreach (var o in Engine.FindAll(type)) return o; return null; }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Engine.FindAll(type)).ToArray(); }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var list = new List<T>();
@@ -60,7 +57,7 @@ namespace UnityEngine
     // source's serialized fields, with references to objects inside the source tree re-pointed to the copies.
     static class Cloner
     {
-        internal static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
+        internal static Object Clone(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -76,7 +73,6 @@ namespace UnityEngine
             root.name = source.name + "(Clone)";
             foreach (var pair in new List<KeyValuePair<Object, Object>>(map))
                 if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map, 0);
-            if (place) { root.transform.position = position; root.transform.rotation = rotation; }
             foreach (var g in made) Engine.Register(g);
             Engine.Refresh(root);
             return map[original];

@@ -6,16 +6,13 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum TextureFormat { RGB24 = 3, ARGB32 = 5 }
+    public enum TextureWrapMode { Clamp = 1 }
 
     public class Texture : Object
     {
         public virtual int width { get { return 0; } set { throw new NotSupportedException("Texture width can't be set"); } }
-        public virtual int height { get { return 0; } set { throw new NotSupportedException("Texture height can't be set"); } }
         public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
 
     public class Texture2D : Texture
@@ -25,7 +22,6 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; }
         public override int width { get { return w; } set { throw new NotSupportedException("Texture width can't be set"); } }
-        public override int height { get { return h; } set { throw new NotSupportedException("Texture height can't be set"); } }
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
 
@@ -41,39 +37,7 @@ namespace UnityEngine
             if (format == TextureFormat.RGB24) for (int i = 0; i < pixels.Length; i++) pixels[i].a = 255;
         }
 
-        public bool Resize(int width, int height)
-        {
-            SetSize(width, height, new Color32[Math.Max(0, width) * Math.Max(0, height)]);
-            return true;
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            if (w == 0 || h == 0) return Color.clear;
-            x = wrapMode == TextureWrapMode.Clamp ? Math.Clamp(x, 0, w - 1) : ((x % w) + w) % w;
-            y = wrapMode == TextureWrapMode.Clamp ? Math.Clamp(y, 0, h - 1) : ((y % h) + h) % h;
-            return pixels[y * w + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= w || y >= h) return;
-            Color32 c = color;
-            if (format == TextureFormat.RGB24) c.a = 255;
-            pixels[y * w + x] = c;
-        }
-
-        public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-
-        public void SetPixels32(Color32[] colors)
-        {
-            if (colors == null || colors.Length != pixels.Length) throw new ArgumentException("Array size must be at least width*height");
-            SetSize(w, h, (Color32[])colors.Clone());
-        }
-
-        public void Apply() { }
         public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
         // Copies the screen region into the texture at (destX, destY). Nothing is rendered, so the screen
         // is blank (transparent black; opaque black in a format without alpha). Parts outside the screen or
@@ -120,13 +84,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot };
+            return new Sprite();
         }
     }
 

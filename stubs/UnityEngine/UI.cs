@@ -66,13 +66,7 @@ namespace UnityEngine.UI
 
     public class LayoutElement : UIBehaviour
     {
-        public virtual bool ignoreLayout { get; set; }
-        public virtual float minWidth { get; set; } = -1;
-        public virtual float minHeight { get; set; } = -1;
         public virtual float preferredWidth { get; set; } = -1;
-        public virtual float preferredHeight { get; set; } = -1;
-        public virtual float flexibleWidth { get; set; } = -1;
-        public virtual float flexibleHeight { get; set; } = -1;
     }
 
     [RequireComponent(typeof(Canvas))]
@@ -92,10 +86,6 @@ namespace UnityEngine
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
         public Color32 color;
-        public Vector2 uv0;
-        public Vector2 uv1;
-        public Vector4 tangent;
     }
 }

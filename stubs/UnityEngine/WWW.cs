@@ -17,9 +17,6 @@ namespace UnityEngine
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 
-        // The body as sent: application/x-www-form-urlencoded.
-        public byte[] data { get { return new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result; } }
-
         internal List<KeyValuePair<string, string>> Snapshot() { return new List<KeyValuePair<string, string>>(fields); }
     }
 
@@ -34,13 +31,10 @@ namespace UnityEngine
         byte[] data = Array.Empty<byte>();
         string failure;
 
-        public string url { get; private set; }
-
         public WWW(string url) : this(url, null) { }
 
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             var fields = form == null ? null : form.Snapshot();
             request = Task.Run(() => Fetch(url, fields, cancel.Token));
             Engine.PendingRequests.Add(request);
@@ -48,7 +42,6 @@ namespace UnityEngine
 
         public bool isDone { get { return request.IsCompleted; } }
         bool IDoneYield.IsDoneForCoroutine { get { return isDone; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public string error { get { return isDone ? failure : null; } }
         public byte[] bytes { get { return isDone ? data : Array.Empty<byte>(); } }
 
