@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -189,12 +190,20 @@ public class Level : Service<Level>
         Service<Player>.Instance.Die();
         Service<ScoreManager>.Instance.SaveHighscore();
         INTRASERVICE.Everyplay_Stop();
-        // A snapshot of the screen for the photo cards of the game over.
-        Texture2D snapshot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
-        snapshot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
-        snapshot.Apply(false);
-        Service<Database>.Instance.Photos.Add(new PhotoData { Score = Service<Game>.Instance.Score, Texture = snapshot });
+        StartCoroutine(snapshot(Service<Game>.Instance.Score));
         Service<Game>.Instance.State = GameState.GameOver;
+    }
+    /// <summary>
+    /// Keeps a snapshot of the screen with the run's score for the photo cards of the game over.
+    /// </summary>
+    private IEnumerator snapshot(int score)
+    {
+        // ReadPixels reads the frame once it is drawn.
+        yield return new WaitForEndOfFrame();
+        Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+        texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
+        texture.Apply(false);
+        Service<Database>.Instance.Photos.Add(new PhotoData { Score = score, Texture = texture });
     }
 	/// <summary>
 	/// Pushes in a new ring at Order 0 and moves every other ring one Order outward.

@@ -1,13 +1,13 @@
+using UnityEngine;
+
 /// <summary>
-/// Two separate random sequences, so drawing for one never shifts the other: Y for what a run
-/// shows (ring colours and holes, the camera pulses), X for the jitter of the menus.
+/// Y draws for what a run shows (ring colours and holes, the camera pulses), X for the jitter of
+/// the menus.
 /// </summary>
 public class RandomHelper
 {
 	public static readonly RandomHelper X = new RandomHelper();
 	public static readonly RandomHelper Y = new RandomHelper();
-
-	private System.Random random = new System.Random();
 
 	/// <summary>
 	/// A value from min up to max; min may be the larger one, e.g. Range(-0.4f, -0.6f) gives values
@@ -15,6 +15,6 @@ public class RandomHelper
 	/// </summary>
 	public float Range(float min, float max)
 	{
-		return min + (max - min) * (float)this.random.NextDouble();
+		return Random.Range(min, max);
 	}
 }

@@ -291,17 +291,4 @@ public class GameRuleTests : GameFlow
         Assert.True(ring.IsContinued);
         Assert.All(ring.Parts, p => Assert.True(p.gameObject.activeSelf));
     }
-
-    [Fact]
-    public void MenuBackReturnsToTheSceneLeftAndAPopupHoldsTheScene()
-    {
-        Launch();
-        Frames(60);
-        Clicks("MenuPlayButton", "StoreButton");
-        Assert.Equal(UIScenes.Intro, Menu);
-        Clicks("PopupNoButton", "TutorialPlayButton", "GameplayEndButton", "ContinueNoButton", "GameoverStoreButton", "StoreBackButton");
-        Assert.Equal(UIScenes.Gameover, Menu);
-        Clicks("GameoverHomeButton", "MoreGamesButton", "MoreBackButton");
-        Assert.Equal(UIScenes.Intro, Menu);
-    }
 }

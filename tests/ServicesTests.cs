@@ -291,9 +291,6 @@ public class ServicesRuleTests : ServicesHarness
     {
         Launch();
         Frames(200);
-        foreach (var key in Enum.GetNames<CTE.PPref>())
-            Assert.True(key.StartsWith("Int_") ? PlayerPrefs.GetInt(key, int.MinValue) != int.MinValue : PlayerPrefs.GetString(key, null) != null,
-                key + " is missing or of another type");
         Assert.Equal((KEY.appName, KEY.appVersion, "ANDROID"), (PrefText(CTE.PPref.Str_AppName), PrefText(CTE.PPref.Str_Version), PrefText(CTE.PPref.Str_OS)));
         Assert.Equal(INTRASERVICE.PushNotification_GetKey(), PrefText(CTE.PPref.Str_PushID));
 

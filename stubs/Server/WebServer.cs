@@ -154,10 +154,7 @@ namespace StandInServer
 
         string LinkXml()
         {
-            string file = Path.Combine(AppContext.BaseDirectory, "link.xml");
-            if (!File.Exists(file))
-                file = Path.Combine(Path.GetDirectoryName(typeof(WebServer).Assembly.Location) ?? "", "link.xml");
-            return File.ReadAllText(file)
+            return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "link.xml"))
                 .Replace("{BASE}", BaseUrl)
                 .Replace("{HOST}", "127.0.0.1:" + Port)
                 .Replace("{DATE}", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
