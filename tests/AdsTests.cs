@@ -11,7 +11,6 @@ using P = CTE.PPref;
 // What the ad and report tests share: prefs, the server's sums, and long runs of game time.
 public abstract class AdsBase : Harness
 {
-    protected static int Pref(P key) => PlayerPrefs.GetInt(key.ToString());
 
     protected static void SetLocal(Local key, string value) => PlayerPrefs.SetString(key.ToString(), value);
 

@@ -11,14 +11,6 @@ public abstract class GameFlow : Harness
     protected static Level Level => Get<Level>();
     protected static UIScenes Menu => Get<UIScene>().Scene;
 
-    protected static void Until(Func<bool> done, int max = 600)
-    {
-        for (int i = 0; i < max && !done(); i++) Frames(1);
-        Assert.True(done(), "still " + Game.State + " / " + Menu);
-    }
-
-    protected static GameObject Find(string name) => Engine.SceneObjects.First(g => g.name == name);
-    protected static string TextOf(string name) => Find(name).GetComponent<Text>().text;
     protected static UIPopup Popup => Get<UIPopup>();
 
     // The menu's panels take clicks ~15 frames after their scene is entered.
@@ -159,7 +151,7 @@ public class GameRunTests : GameFlow
         Assert.Equal("0", TextOf("RunScore"));
         Assert.Equal("1", TextOf("GameplayBest"));
 
-        var icon = Find("PromoBillboard").GetComponent<Renderer>().material.mainTexture;
+        var icon = Named("PromoBillboard").GetComponent<Renderer>().material.mainTexture;
         Assert.Equal(64, icon.width);
         Assert.Contains(Server.Requests, r => r.Contains("/icons/app1.png"));
     }
@@ -216,7 +208,7 @@ public class GameMenuTests : GameFlow
         Assert.Equal(title, Popup.Title.text);
         // The video's reward is CoinsManager's own 50.
         Assert.Equal(type == RewardType.VideoAd ? 50 : 10, Get<CoinsManager>().coinsAmount);
-        Assert.False(Find("RewardButton").GetComponent<Button>().interactable);
+        Assert.False(Named("RewardButton").GetComponent<Button>().interactable);
         if (type == RewardType.Rating) Assert.EndsWith("/rate.html", Engine.OpenedUrls.Single());
     }
 
@@ -261,8 +253,8 @@ public class GameRuleTests : GameFlow
         Press("ContinueVideoButton");
         Until(() => Game.State == GameState.PostContinue, 300);
         Frames(45);
-        Assert.True(Find("PlayContent").activeInHierarchy);
-        Assert.False(Find("ContinueContent").activeInHierarchy);
+        Assert.True(Named("PlayContent").activeInHierarchy);
+        Assert.False(Named("ContinueContent").activeInHierarchy);
         Click("ResumeButton");
         Jump(false);
         Press("GameOverButton");

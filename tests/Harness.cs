@@ -69,11 +69,23 @@ public abstract class Harness
 
     protected static void Frames(int n) => Engine.Frames(n);
 
+    /// <summary>A click on the named object (rows made from one prefab share a name: NAME#N is the Nth), then a frame.</summary>
     protected static void Click(string name)
     {
-        Assert.True(Engine.Click(GameObject.Find(name)), name + " is not clickable");
+        Assert.True(Engine.Click(Report.Find(name)), name + " is not clickable");
         Engine.Frame();
     }
+
+    protected static void Until(Func<bool> done, int max = 600)
+    {
+        for (int i = 0; i < max && !done(); i++) Frames(1);
+        Assert.True(done(), "still waiting after " + max + " frames");
+    }
+
+    protected static GameObject Named(string name) => Engine.SceneObjects.First(g => g.name == name);
+    protected static string TextOf(string name) => Named(name).GetComponent<UnityEngine.UI.Text>().text;
+    protected static int Coins => Get<CoinsManager>().coinsAmount;
+    protected static int Pref(CTE.PPref key) => PlayerPrefs.GetInt(key.ToString());
 
     protected static T Get<T>() where T : MonoBehaviour => UnityEngine.Object.FindObjectOfType<T>();
 

@@ -6,20 +6,11 @@ using Xunit;
 
 public abstract class MenuBase : Harness
 {
-    // Clicks the Nth of the rows a prefab made under one name ("NAME#N").
-    protected static void ClickRow(string name)
-    {
-        Assert.True(Engine.Click(Report.Find(name)), name + " is not clickable");
-        Engine.Frame();
-    }
-
     protected static bool Shown(string name) => GameObject.Find(name)?.activeInHierarchy == true;
 
     protected static UIScenes Scene => Get<UIScene>().Scene;
 
     protected static string PopupText => Get<UIPopup>().IsVisisble ? Get<UIPopup>().Title.text + ": " + Get<UIPopup>().Message.text : null;
-
-    protected static int Coins => Get<CoinsManager>().coinsAmount;
 
     protected static void Near(Vector2 expected, Vector2 actual) =>
         Assert.True(Vector2.Distance(expected, actual) < 1f, "expected " + expected + ", got " + actual);
@@ -133,7 +124,7 @@ public class MenuTests : MenuBase
         Click("OptionsButton"); Frames(40);
         Click("SkinsButton"); Frames(20);
         int coins = Coins;
-        ClickRow("CollectableView(Clone)#2"); Frames(2);
+        Click("CollectableView(Clone)#2"); Frames(2);
         Click("SkinsBuyButton"); Frames(20);
         Assert.Contains("Wanna buy this for", PopupText);
         Click("PopupNoButton"); Frames(20);
@@ -158,7 +149,7 @@ public class MenuTests : MenuBase
         Assert.Equal("Thanks for watching!: Here's your free <color=#FFD000>50</color> coins!", PopupText);
         Click("PopupYesButton"); Frames(20);
 
-        ClickRow("PurchaseView(Clone)#2"); Frames(2);
+        Click("PurchaseView(Clone)#2"); Frames(2);
         Assert.Equal(new[] { false, true, false, false, false }, rows.Select(r => r.Switch.IsSelected));
         Assert.Equal("USD 0.99", GameObject.Find("StorePrice").GetComponent<Text>().text);
         AndroidInAppPurchaseManager.PayNextPurchaseForTest();
@@ -170,7 +161,7 @@ public class MenuTests : MenuBase
         Assert.Equal("Pile of coins: Purchase completed! Thank you!!", PopupText);
         Click("PopupYesButton"); Frames(20);
 
-        ClickRow("PurchaseView(Clone)#5"); Frames(2);
+        Click("PurchaseView(Clone)#5"); Frames(2);
         int asked = Server.Requests.Count(r => r.EndsWith(" INFO"));
         Click("StoreBuyButton"); Frames(5);
         Assert.Equal(asked + 1, Server.Requests.Count(r => r.EndsWith(" INFO")));
@@ -183,7 +174,7 @@ public class MenuTests : MenuBase
         Launch();
         Frames(200);
         Click("StoreButton"); Frames(20);
-        ClickRow("PurchaseView(Clone)#2"); Frames(2);
+        Click("PurchaseView(Clone)#2"); Frames(2);
         AndroidInAppPurchaseManager.PayNextPurchaseForTest();
         Click("StoreBuyButton"); Frames(30);
         Click("PopupYesButton"); Frames(20);
@@ -195,7 +186,7 @@ public class MenuTests : MenuBase
         Assert.Equal(new[] { "Frog", "Ninja", "Robot", "King" }, rows.Select(r => r.Name.text));
         Assert.Equal(new[] { false, true, true, true }, rows.Select(r => r.Lock.enabled));
 
-        ClickRow("CollectableView(Clone)#2"); Frames(2);
+        Click("CollectableView(Clone)#2"); Frames(2);
         Assert.Equal("50", GameObject.Find("SkinsPrice").GetComponent<Text>().text);
         Click("SkinsBuyButton"); Frames(20);
         Click("PopupYesButton"); Frames(20);
@@ -203,7 +194,7 @@ public class MenuTests : MenuBase
         Assert.False(rows[1].Lock.enabled);
         Assert.False(Shown("SkinsPrice"));
 
-        ClickRow("CollectableView(Clone)#4"); Frames(2);
+        Click("CollectableView(Clone)#4"); Frames(2);
         Click("SkinsBuyButton"); Frames(20);
         Click("PopupYesButton"); Frames(20);
         Assert.Equal("King: Rules the rings.\n\nYou don't have enough coins! :(", PopupText);
@@ -211,7 +202,7 @@ public class MenuTests : MenuBase
         Assert.True(rows[3].Lock.enabled);
         Click("PopupYesButton"); Frames(20);
 
-        ClickRow("CollectableView(Clone)#1"); Frames(2);
+        Click("CollectableView(Clone)#1"); Frames(2);
         Click("SkinsBuyButton"); Frames(20);
         Assert.Equal("Frog: The classic jumper.\n\nThis item is already active.", PopupText);
         Assert.False(Shown("PopupNoButton"));
@@ -228,7 +219,7 @@ public class MenuTests : MenuBase
         Assert.Equal(new[] { "Promo App One", "Promo App Two" }, rows.Select(r => r.Name.text));
         Assert.All(rows, r => Assert.True(r.Image.IsLoaded));
         Assert.False(Shown("MorePlaceholder"));
-        ClickRow("MoreView(Clone)#2");
+        Click("MoreView(Clone)#2");
         Assert.Equal(Server.BaseUrl + "/promo/app2.html", Engine.OpenedUrls.Single());
     }
 

@@ -11,22 +11,6 @@ using Xunit;
 
 public abstract class ServicesHarness : Harness
 {
-    // Rows made from one prefab share a name: NAME#N is the Nth.
-    protected static void Tap(string name)
-    {
-        Assert.True(Engine.Click(Report.Find(name)), name + " is not clickable");
-        Frames(1);
-    }
-
-    protected static void Until(Func<bool> done, int frames)
-    {
-        for (int i = 0; i < frames && !done(); i++) Frames(1);
-        Assert.True(done(), "still waiting after " + frames + " frames");
-    }
-
-    protected static GameObject Named(string name) => Engine.SceneObjects.First(g => g.name == name);
-    protected static string TextOf(string name) => Named(name).GetComponent<Text>().text;
-    protected static int Coins => Get<CoinsManager>().coinsAmount;
 
     // The coins the server keeps for this device (as a report from an earlier install left them); a redeem hands them back.
     protected static void BankOnServer(int cash)
@@ -39,7 +23,6 @@ public abstract class ServicesHarness : Harness
         http.PostAsync(Server.BaseUrl + "/stat.php", report).Result.EnsureSuccessStatusCode();
     }
 
-    protected static int Pref(CTE.PPref key) => PlayerPrefs.GetInt(key.ToString());
     protected static string PrefText(CTE.PPref key) => PlayerPrefs.GetString(key.ToString());
 
     // A run of the game kit, left alone until the rings pile up.
@@ -65,13 +48,13 @@ public class ServicesJobTests : ServicesHarness
         Click("StoreButton");
         Frames(30);
         BankOnServer(75);
-        Tap("PurchaseView(Clone)#5");
+        Click("PurchaseView(Clone)#5");
         Click("StoreBuyButton");
         Frames(5);
         Assert.Equal(75, Coins);
         Assert.Equal("75", TextOf("CoinsText"));
 
-        Tap("PurchaseView(Clone)#2");
+        Click("PurchaseView(Clone)#2");
         Click("StoreBuyButton");
         Frames(5);
         Assert.Equal(75, Coins);
@@ -250,7 +233,7 @@ public class ServicesJobTests : ServicesHarness
 
         Click("SkinsButton");
         Frames(30);
-        Tap("CollectableView(Clone)#2");
+        Click("CollectableView(Clone)#2");
         Click("SkinsBuyButton");
         Frames(20);
         Click("PopupYesButton");
