@@ -235,7 +235,7 @@ namespace Host
             var shadow = Picture("Shadow", player);
 
             var introScreen = GameScreen("IntroScreen", canvas, GameState.Intro, out var intro);
-            var title = Label("Title", intro, "CRUEL JUMP");
+            var title = Label("Title", intro, KEY.appName.Replace('_', ' '));
             title.gameObject.Add<ScalePerturbator>(("Intensity", 0.02f), ("IsChromaticSynced", true));
             // The best score sits on the screen itself, not in its content: Ranking saves a record during UnmountLevel.
             var best = Label("BestText", introScreen, "0");
@@ -306,7 +306,7 @@ namespace Host
                 .gameObject.Add<global::Gradient>();
 
             MenuScreen("SplashMenu", canvas, UIScenes.Splash, out var splash).Add<UISplash>();
-            Label("SplashText", splash, "CRUEL JUMP");
+            Label("SplashText", splash, KEY.appName.Replace('_', ' '));
 
             // Intro, with the options panel.
             MenuScreen("IntroMenu", canvas, UIScenes.Intro, out var intro);

@@ -204,7 +204,7 @@ public class AdsTests : AdsBase
         INTRASERVICE.AdsBanner_Show_AdMob(); // no AdMob banner yet: the service logs its watchdog, then an error
         Frames(2);
         var sent = Server.LogLines.Skip(before).ToList();
-        Assert.Contains(sent, l => l.StartsWith("Error: [CRUEL_JUMP] ") && l.Contains("AdMob Show Banner"));
+        Assert.Contains(sent, l => l.StartsWith("Error: [" + KEY.appName + "] ") && l.Contains("AdMob Show Banner"));
         Assert.DoesNotContain(sent, l => l.StartsWith("Log:"));
     }
 }
