@@ -1,7 +1,8 @@
 // The console host that does Unity's part: loads a scene (Prototype by default), then reads commands, one a
 // line, runs frames for them and prints the screen after each.
 //   frames N | tap | key NAME | click OBJECT | gui TEXT | load SCENE | show | quit
-// (click NAME#N clicks the Nth active object of that name, for the rows instantiated from one prefab)
+// (click NAME#N clicks the Nth active object of that name, for the rows instantiated from one prefab; gui TEXT#N
+// presses the Nth button drawn with that text)
 using System;
 using UnityEngine;
 
@@ -45,7 +46,7 @@ namespace Host
         }
 
         // Runs one command; false when it is not one.
-        static bool Run(string command, string arg)
+        public static bool Run(string command, string arg)
         {
             switch (command)
             {
@@ -65,7 +66,9 @@ namespace Host
                     Engine.Frame();
                     return true;
                 case "gui":
-                    Engine.PressGui(arg);
+                    int hash = arg.LastIndexOf('#'), nth;
+                    if (hash > 0 && int.TryParse(arg.Substring(hash + 1), out nth)) Engine.PressGui(arg.Substring(0, hash), nth);
+                    else Engine.PressGui(arg);
                     Engine.Frame();
                     return true;
                 case "load":

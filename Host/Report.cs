@@ -46,8 +46,14 @@ namespace Host
                 lines.Add($"popup: {Flat(popup.Title.text)}: {Flat(popup.Message.text)} {string.Join(" ", answers)}");
             }
 
+            var pressable = Engine.Gui.Where(i => i.Kind == "Button" && i.Text != null).ToList();
+            string Pressed(GuiItem i)
+            {
+                var same = pressable.Where(b => b.Text.Trim() == i.Text.Trim()).ToList();
+                return "[" + i.Text + (same.Count > 1 ? "#" + (same.IndexOf(i) + 1) : "") + "]";
+            }
             var gui = Engine.Gui.Where(i => !string.IsNullOrWhiteSpace(i.Text))
-                .Select(i => i.Kind == "Button" ? "[" + i.Text + "]" : Flat(i.Text)).ToList();
+                .Select(i => i.Kind == "Button" ? Pressed(i) : Flat(i.Text)).ToList();
             if (gui.Count > 0) lines.Add("gui: " + string.Join(" ", gui));
 
             if (urlsSeen > Engine.OpenedUrls.Count) urlsSeen = 0;

@@ -16,35 +16,15 @@ public static class EasingHelper
 		{
 			return 1f;
 		}
-		// u runs from 1 down to 0, so the Out curves mirror the In ones.
+		// u runs from 1 down to 0, so an Out curve mirrors an In one.
 		float u = 1f - t;
 		switch (type)
 		{
-		    case EasingType.EaseInQuad:
-				return t * t;
 		    case EasingType.EaseOutQuad:
 				return 1f - u * u;
-		    case EasingType.EaseInOutQuad:
-				return t < 0.5f ? 2f * t * t : 1f - 2f * u * u;
-		    case EasingType.EaseInCubic:
-				return t * t * t;
-		    case EasingType.EaseOutCubic:
-				return 1f - u * u * u;
-		    case EasingType.EaseInOutCubic:
-				return t < 0.5f ? 4f * t * t * t : 1f - 4f * u * u * u;
-		    case EasingType.EaseInQuart:
-				return t * t * t * t;
-		    case EasingType.EaseOutQuart:
-				return 1f - u * u * u * u;
 		    case EasingType.EaseInOutQuart:
 				// Each half is a quartic, meeting at 0.5 at the middle: 8 * 0.5^4 = 0.5.
 				return t < 0.5f ? 8f * t * t * t * t : 1f - 8f * u * u * u * u;
-		    case EasingType.EaseInSine:
-				return 1f - Mathf.Cos(t * Mathf.PI / 2f);
-		    case EasingType.EaseOutSine:
-				return Mathf.Sin(t * Mathf.PI / 2f);
-		    case EasingType.EaseInOutSine:
-				return (1f - Mathf.Cos(t * Mathf.PI)) / 2f;
 		    default:
 				return t;
 		}

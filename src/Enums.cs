@@ -57,18 +57,8 @@ public enum TweenState
 public enum EasingType
 {
 	Linear,
-	EaseInQuad,
 	EaseOutQuad,
-	EaseInOutQuad,
-	EaseInCubic,
-	EaseOutCubic,
-	EaseInOutCubic,
-	EaseInQuart,
-	EaseOutQuart,
-	EaseInOutQuart,
-	EaseInSine,
-	EaseOutSine,
-	EaseInOutSine
+	EaseInOutQuart
 }
 
 public enum RewardType

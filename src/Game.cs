@@ -33,11 +33,6 @@ public class Game : Service<Game>
 				this.State = GameState.Intro;
 			}
 		}
-        if (Input.GetKeyDown(KeyCode.Escape))
-        {
-            Application.Quit();
-        }
-
 		switch (this.State)
 		{
 		    case GameState.Start:

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -190,20 +189,10 @@ public class Level : Service<Level>
         Service<Player>.Instance.Die();
         Service<ScoreManager>.Instance.SaveHighscore();
         INTRASERVICE.Everyplay_Stop();
-        StartCoroutine(snapshot(Service<Game>.Instance.Score));
+        int score = Service<Game>.Instance.Score;
+        // Keeps a snapshot of the screen with the run's score for the photo cards of the game over.
+        StartCoroutine(UnityHelper.ReadScreen(texture => Service<Database>.Instance.Photos.Add(new PhotoData { Score = score, Texture = texture })));
         Service<Game>.Instance.State = GameState.GameOver;
-    }
-    /// <summary>
-    /// Keeps a snapshot of the screen with the run's score for the photo cards of the game over.
-    /// </summary>
-    private IEnumerator snapshot(int score)
-    {
-        // ReadPixels reads the frame once it is drawn.
-        yield return new WaitForEndOfFrame();
-        Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
-        texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
-        texture.Apply(false);
-        Service<Database>.Instance.Photos.Add(new PhotoData { Score = score, Texture = texture });
     }
 	/// <summary>
 	/// Pushes in a new ring at Order 0 and moves every other ring one Order outward.

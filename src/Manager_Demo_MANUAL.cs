@@ -136,6 +136,9 @@ public class Manager_Demo_MANUAL : MonoBehaviour
         {
             if (Button("Up+Scr", color1))
             {
+                long s = INTRASERVICE.GameCenter_LeaderboardGet(KEY.GameCenter_Leaderboard_Itens.SCORE, false);
+                s += 10;
+                INTRASERVICE.GameCenter_LeaderboardSet(KEY.GameCenter_Leaderboard_Itens.SCORE, s);
             }
         }
         else
@@ -146,6 +149,9 @@ public class Manager_Demo_MANUAL : MonoBehaviour
         {
             if (Button("Up+Ach", color1))
             {
+                float c = INTRASERVICE.GameCenter_AchievementGet(KEY.GameCenter_Achievements_Itens.Achv_10_MATCH, false);
+                c += 10.0f;
+                INTRASERVICE.GameCenter_AchievementSet(KEY.GameCenter_Achievements_Itens.Achv_10_MATCH, c);
             }
         }
         else
@@ -187,6 +193,7 @@ public class Manager_Demo_MANUAL : MonoBehaviour
             if (Button("AdMOB", Color.white))
             {
                 INTRASERVICE.AdsInit_ServiceAdMob();
+                INTRASERVICE.AdsBanner_Create_AdMob();
                 AdMobInit = true;
             }            
         }

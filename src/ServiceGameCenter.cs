@@ -134,6 +134,7 @@ public class ServiceGameCenter : Service<ServiceGameCenter>
     private void OnPlayerConnected()
     {
         connected = true;
+        INTRASERVICE.GameCenter_Update();
 
         Debug.Log("* * * (Game Center) Player Connected");
     }

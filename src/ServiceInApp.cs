@@ -83,6 +83,8 @@ public class ServiceInApp : Service<ServiceInApp>
     //    +++++++++++++++++++++++++++++
     public void Init(INTRASERVICE.MyCallBack_InApp _delegateFunction)
     {
+        if (_isInited)
+            return;
         delegateFunction = _delegateFunction;
         AndroidInAppPurchaseManager.ActionBillingSetupFinished += OnBillingConnected;
         AndroidInAppPurchaseManager.ActionProductPurchased += OnProductPurchased;
@@ -128,6 +130,7 @@ public class ServiceInApp : Service<ServiceInApp>
     }
     static void OnProductPurchased(BillingResult result)
     {
+        processing = false;
         if (result.isSuccess)
         {
             delegateFunction(CTE.InAPP_CODE.PURCHASE_OK, result.purchase.SKU);

@@ -36,6 +36,7 @@ public ServiceShare()
 	public void Share()
 	{
 		print( "* * * (ShareSocial) Start 'Take Screen Shot' COROUTINE ..." );
+		StartCoroutine( UnityHelper.ReadScreen( ShareScreenshot ) );
 	}
 
 	public void ShareScreenshot( Texture2D texture )

@@ -123,20 +123,18 @@ public class ServiceUnityAnalytics : Service<ServiceUnityAnalytics> {
         if (split.Length >= 2) {
             switch (split[0]) {
                 case "STR" :
-                    // Dictionary.Add throws if the same key is pooled twice before TriggerSendPool
-                    // clears the pool.
-                    this.trigger_pool.Add (key, PlayerPrefs.GetString (key));
+                    this.trigger_pool[key] = PlayerPrefs.GetString (key);
                     break;
                 case "BOO" :
                     if (PlayerPrefs.GetInt (key) == 1) {
                         // Booleans are sent as the strings "true" or "false", not as numbers.
-                        this.trigger_pool.Add (key, "true");
+                        this.trigger_pool[key] = "true";
                     } else {
-                        this.trigger_pool.Add (key, "false");
+                        this.trigger_pool[key] = "false";
                     }
                     break;
                 case "INT" :
-                    this.trigger_pool.Add (key, PlayerPrefs.GetInt (key));
+                    this.trigger_pool[key] = PlayerPrefs.GetInt (key);
                     break;
             }
         }

@@ -23,6 +23,17 @@ public abstract class UISkins : UIButton {
 		if (CollectablePrefab == null) {
 			Debug.LogError("CollectablePrefab was not set in Editor.");
 		}
+		OnBought += equip;
+	}
+
+	// The chosen skin becomes the one worn; each row whose check mark changes is redrawn.
+	private void equip(Data data) {
+		foreach (CollectableData collectable in Service<Database>.Instance.Collectables) {
+			if (collectable.IsEquipped != (collectable == data)) {
+				collectable.IsEquipped = collectable == data;
+				collectable.Changed();
+			}
+		}
 	}
 
 	private void OnEnable () {

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 public static class UnityHelper
@@ -21,5 +22,17 @@ public static class UnityHelper
 			return new WWW(url);
 		}
 		return new WWW(url, form);
+	}
+
+	/// <summary>
+	/// Reads the whole screen into a texture at the end of the frame, once it is drawn, and hands it on.
+	/// </summary>
+	public static IEnumerator ReadScreen(System.Action<Texture2D> onRead)
+	{
+		yield return new WaitForEndOfFrame();
+		Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+		texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
+		texture.Apply(false);
+		onRead(texture);
 	}
 }

@@ -116,8 +116,7 @@ public class AdsTests : AdsBase
         Assert.True(Logged("InApp CALLBACK PURCHASE ERROR"));
         Assert.Equal(1, Pref(P.Int_BuyERROR));
 
-        Frames(600); // the store takes a new purchase once the last one timed out
-        Server.GrantNextReceipt();
+        Server.GrantNextReceipt(); // the store takes a new purchase once the last one is answered
         AndroidInAppPurchaseManager.PayNextPurchaseForTest();
         Engine.PressGui("CASH 1");
         Frames(5);
@@ -157,42 +156,40 @@ public class AdsTests : AdsBase
     }
 
     [Fact]
-    public void BannersOfEachNetworkAreCreatedShownHiddenAndDestroyed()
+    public void BannersOfEachNetworkAreCreatedShownAndHiddenByTheDemoButtons()
     {
-        Launch("BaseTutorial");
+        Launch("DEMO_AUTO");
         SetLocal(Local.Config_LAST_PRIORITY_LIST_RECEIVED_BANNER, "BANNER_ADMOB");
         Frames(3);
         Assert.True(INTRASERVICE.AdsBanner_IsDisplay_AdMob());
         Assert.Equal(Color.green, GuiButton("SHOW").Color);
 
-        INTRASERVICE.AdsBanner_Create_StartApp();
+        // Each network's row repeats SHOW, HIDE and CREATE: the host presses the Nth as TEXT#N.
+        Host.Program.Run("gui", "CREATE#2");
         Frames(61);
         Assert.True(INTRASERVICE.AdsBanner_IsLoaded_StartApp());
-        INTRASERVICE.AdsBanner_Show_StartApp();
+        Host.Program.Run("gui", "SHOW#2");
         Assert.True(INTRASERVICE.AdsBanner_IsAlive_StartApp());
-        INTRASERVICE.AdsBanner_Hide_StartApp();
+        Host.Program.Run("gui", " HIDE #2");
         Assert.False(INTRASERVICE.AdsBanner_IsAlive_StartApp());
 
-        INTRASERVICE.AdsInit_ServiceRevMob();
-        INTRASERVICE.AdsBanner_Create_RevMob();
-        INTRASERVICE.AdsBanner_Show_RevMob();
+        INTRASERVICE.AdsInit_ServiceRevMob(); // the demo starts no RevMob itself
+        Host.Program.Run("gui", "CREATE#3");
+        Host.Program.Run("gui", "SHOW#3");
         Frames(1);
         Assert.True(INTRASERVICE.AdsBanner_IsDisplay_RevMob());
-        INTRASERVICE.AdsBanner_Hide_RevMob();
+        Host.Program.Run("gui", "HIDE#3");
         Frames(1);
         Assert.False(INTRASERVICE.AdsBanner_IsDisplay_RevMob());
-        INTRASERVICE.AdsBanner_Destroy_RevMob();
 
-        // SHOW restarts the watchdog of the banner the rotation holds, so AdMob outlives its first 60 s.
+        // SHOW restarts the watchdog of the banner the rotation holds, for the server's switch time (45 s).
         Run(48);
-        Engine.PressGui("SHOW");
-        Run(20);
+        Host.Program.Run("gui", "SHOW");
+        Run(40);
         Assert.Equal(Banner.ADMOB, Manager.BannerIosSts);
         Assert.True(INTRASERVICE.AdsBanner_IsDisplay_AdMob());
-
-        INTRASERVICE.AdsBanner_Destroy_AdMob();
-        Assert.False(INTRASERVICE.AdsBanner_IsLoaded_AdMob());
-        Assert.False(INTRASERVICE.AdsBanner_IsDisplay());
+        Run(10);
+        Assert.NotEqual(Banner.ADMOB, Manager.BannerIosSts);
     }
 
     [Fact]

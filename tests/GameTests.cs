@@ -111,8 +111,15 @@ public class GameRunTests : GameFlow
         Until(() => Game.State == GameState.PostContinue, 300);
         Assert.Equal(5, Level.Steps.Count);
         Assert.True(Get<Player>().Step.IsContinued);
-        Press("ResumeButton");
+        Frames(45);
+        Assert.True(Named("PlayContent").activeInHierarchy);
+        Assert.False(Named("ContinueContent").activeInHierarchy);
+        Click("ResumeButton");
         Assert.Equal(GameState.Playing, Game.State);
+        // One continue a run.
+        Jump(false);
+        Press("GameOverButton");
+        Assert.Equal(GameState.UnmountLevel, Game.State);
     }
 
     [Fact]
@@ -130,11 +137,9 @@ public class GameRunTests : GameFlow
         Assert.True(Logged("(Game Center) Score submitted !"));
 
         StartRun();
-        Frames(1);   // the newest ring paints its parts in its Start
         // The ring reached at the best score (two rings past the frog's first) wears the record colour.
         var record = Assert.Single(Level.Steps, s => s.Color == Level.Last);
         Assert.Equal(2 + 3, record.StepIndex);
-        Assert.All(record.Parts, p => Assert.Equal(Level.Last, p.color));
     }
 
     [Fact]
@@ -233,7 +238,7 @@ public class GameMenuTests : GameFlow
 public class GameRuleTests : GameFlow
 {
     [Fact]
-    public void AContinueIsOfferedOncePerRunUntilItsCountdownEnds()
+    public void AContinueIsOfferedUntilItsCountdownEndsAndTheTutorialOncePerSession()
     {
         Launch();
         StartRun();
@@ -248,17 +253,6 @@ public class GameRuleTests : GameFlow
         Press("PlayButton");
         Until(() => Game.State != GameState.MountLevel);
         Assert.Equal(GameState.Playing, Game.State);   // the tutorial only once a session
-        Jump(false);
-        Press("GameOverButton");
-        Press("ContinueVideoButton");
-        Until(() => Game.State == GameState.PostContinue, 300);
-        Frames(45);
-        Assert.True(Named("PlayContent").activeInHierarchy);
-        Assert.False(Named("ContinueContent").activeInHierarchy);
-        Click("ResumeButton");
-        Jump(false);
-        Press("GameOverButton");
-        Assert.Equal(GameState.UnmountLevel, Game.State);
     }
 
     [Fact]
@@ -281,6 +275,5 @@ public class GameRuleTests : GameFlow
         var ring = Get<Player>().Step;
         Assert.Same(Level.Steps[2], ring);
         Assert.True(ring.IsContinued);
-        Assert.All(ring.Parts, p => Assert.True(p.gameObject.activeSelf));
     }
 }

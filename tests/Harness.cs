@@ -25,9 +25,11 @@ public abstract class Harness
 
     protected static WebServer Server => server;
 
-    // The statics of the game and its plug-ins as they stand at launch, before any scene ran.
+    // The statics of the game and its plug-ins as they stand at launch, before any scene ran; with those of the
+    // singleton bases closed over them (SA_Singleton<T>, Service<T>).
     static readonly (FieldInfo Field, object Value)[] launchStatics = new[] { typeof(Game).Assembly, typeof(Facebook.FB).Assembly }
         .SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters)
+        .SelectMany(t => new[] { t, t.BaseType }.Where(b => b == t || b != null && b.IsConstructedGenericType)).Distinct()
         .SelectMany(t =>
         {
             RuntimeHelpers.RunClassConstructor(t.TypeHandle);

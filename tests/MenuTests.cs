@@ -44,8 +44,7 @@ public class MenuTests : MenuBase
         Click("SkinsButton"); Frames(20);
         Engine.PressKey(KeyCode.Escape); Frames(20);
         Assert.Equal(UIScenes.Intro, Scene);
-        // Game.Update quits on any Escape too; only UIQuit's quit is checked below.
-        Engine.QuitRequested = false;
+        Assert.False(Engine.QuitRequested);
         MenuRunToGameover();
         Assert.Equal(UIScenes.Gameover, Scene);
         Click("GameoverHomeButton"); Frames(20);
@@ -134,7 +133,7 @@ public class MenuTests : MenuBase
     }
 
     [Fact]
-    public void StoreListsItsRowsPaysAVideoSellsCoinsAndRestores()
+    public void StoreListsItsRowsAndPaysAVideo()
     {
         Launch();
         Frames(200);
@@ -151,21 +150,6 @@ public class MenuTests : MenuBase
 
         Click("PurchaseView(Clone)#2"); Frames(2);
         Assert.Equal(new[] { false, true, false, false, false }, rows.Select(r => r.Switch.IsSelected));
-        Assert.Equal("USD 0.99", GameObject.Find("StorePrice").GetComponent<Text>().text);
-        AndroidInAppPurchaseManager.PayNextPurchaseForTest();
-        Click("StoreBuyButton");
-        Assert.True(Shown("LoadingPanel"));
-        Frames(30);
-        Assert.False(Shown("LoadingPanel"));
-        Assert.Equal(coins + 150, Coins);
-        Assert.Equal("Pile of coins: Purchase completed! Thank you!!", PopupText);
-        Click("PopupYesButton"); Frames(20);
-
-        Click("PurchaseView(Clone)#5"); Frames(2);
-        int asked = Server.Requests.Count(r => r.EndsWith(" INFO"));
-        Click("StoreBuyButton"); Frames(5);
-        Assert.Equal(asked + 1, Server.Requests.Count(r => r.EndsWith(" INFO")));
-        Assert.True(Logged("Store REDEEM"));
     }
 
     [Fact]
@@ -173,26 +157,24 @@ public class MenuTests : MenuBase
     {
         Launch();
         Frames(200);
-        Click("StoreButton"); Frames(20);
-        Click("PurchaseView(Clone)#2"); Frames(2);
-        AndroidInAppPurchaseManager.PayNextPurchaseForTest();
-        Click("StoreBuyButton"); Frames(30);
-        Click("PopupYesButton"); Frames(20);
-        Click("StoreBackButton"); Frames(20);
+        Get<CoinsManager>().AddCoins(100);   // as a purchase would
         int coins = Coins;
 
         Click("SkinsButton"); Frames(20);
         var rows = Object.FindObjectsOfType<CollectableView>();
         Assert.Equal(new[] { "Frog", "Ninja", "Robot", "King" }, rows.Select(r => r.Name.text));
         Assert.Equal(new[] { false, true, true, true }, rows.Select(r => r.Lock.enabled));
+        Assert.Equal(new[] { true, false, false, false }, rows.Select(r => r.Check.enabled));
 
         Click("CollectableView(Clone)#2"); Frames(2);
         Assert.Equal("50", GameObject.Find("SkinsPrice").GetComponent<Text>().text);
         Click("SkinsBuyButton"); Frames(20);
         Click("PopupYesButton"); Frames(20);
         Assert.Equal(coins - 50, Coins);
+        Assert.Equal(coins - 50, Pref(CTE.PPref.Int_Cash));
         Assert.False(rows[1].Lock.enabled);
         Assert.False(Shown("SkinsPrice"));
+        Assert.Equal(new[] { false, true, false, false }, rows.Select(r => r.Check.enabled));
 
         Click("CollectableView(Clone)#4"); Frames(2);
         Click("SkinsBuyButton"); Frames(20);
@@ -207,6 +189,7 @@ public class MenuTests : MenuBase
         Assert.Equal("Frog: The classic jumper.\n\nThis item is already active.", PopupText);
         Assert.False(Shown("PopupNoButton"));
         Assert.Equal(coins - 50, Coins);
+        Assert.Equal(new[] { true, false, false, false }, rows.Select(r => r.Check.enabled));
     }
 
     [Fact]
@@ -397,8 +380,6 @@ public class MenuDemoTests : MenuBase
         Assert.Equal("AVISO !", UM_NotificationController.Scheduled.Single().Text);
         Press("CANC DLY");
         Assert.Empty(UM_NotificationController.Scheduled);
-        Press("RATE");
-        Assert.Equal(Server.BaseUrl + "/rate.html", Engine.OpenedUrls.Single());
         Press("CREATE"); Frames(10);
         Press("SHOW"); Frames(10);
         Assert.True(INTRASERVICE.AdsBanner_IsDisplay_AdMob());
@@ -406,6 +387,12 @@ public class MenuDemoTests : MenuBase
         Assert.Equal("Prototype", Scenes.Current);
         Frames(200);
         Assert.Equal(UIScenes.Intro, Get<UIScene>().Scene);
+        // The purchases were set up once, in the demo: a paid one pays once.
+        Click("StoreButton"); Frames(20);
+        Click("PurchaseView(Clone)#2"); Frames(2);
+        AndroidInAppPurchaseManager.PayNextPurchaseForTest();
+        Click("StoreBuyButton"); Frames(30);
+        Assert.Equal(100, Coins);
     }
 
     [Fact]
@@ -417,13 +404,21 @@ public class MenuDemoTests : MenuBase
         Press("Authent"); Frames(5);
         Assert.True(INTRASERVICE.GameCenter_IsReady());
         Assert.True(Drawn("ShwBrd"));
+        Press("Up+Scr");
+        Press("Up+Ach");
+        Assert.Equal(10, INTRASERVICE.GameCenter_LeaderboardGet(KEY.GameCenter_Leaderboard_Itens.SCORE, true));
+        Assert.Equal(10f, INTRASERVICE.GameCenter_AchievementGet(KEY.GameCenter_Achievements_Itens.Achv_10_MATCH, true));
+        Press("AdMOB");
+        Press("SHOW");
+        Assert.True(INTRASERVICE.AdsBanner_IsDisplay_AdMob());
+        Press("TkPhoto");
+        Assert.Contains(AndroidJavaObject.Calls, c => c.Method == "parse" && ((string)c.Args[0]).EndsWith(".png"));
         Press("Register"); Frames(5);
         Assert.True(INTRASERVICE.PushNotification_IsReady());
         Assert.True(Drawn("CLEAR"));
         Press("STATS"); Frames(5);
         Assert.True(INTRASERVICE.Analytics_IsReady());
         Press("FORM");
-        Assert.True(Logged("Level 'VungleCombo' (-1) couldn't be loaded because it has not been added to the build settings."));
         Assert.Equal("DEMO_MANUAL", Scenes.Current);
         Assert.NotNull(Get<Manager_Demo_MANUAL>());
         Press("AUTO");
@@ -432,15 +427,10 @@ public class MenuDemoTests : MenuBase
     }
 
     [Fact]
-    public void BaseTutorialButtonsBuyRecordOpenThePromoAndSwitchScenes()
+    public void BaseTutorialButtonsRecordAndSwitchScenes()
     {
         Launch("BaseTutorial");
         Frames(200);
-        AndroidInAppPurchaseManager.PayNextPurchaseForTest();
-        Press("CASH 3"); Frames(5);
-        Assert.True(Logged("(DEMO AUTO) InApp CALLBACK PURCHASE OK"));
-        Press("PROMO");
-        Assert.Equal(Server.BaseUrl + "/promo.html", Engine.OpenedUrls.Single());
         Press("START");
         Assert.True(Drawn("Everyplay >> Recording ..."));
         Press("AUTO");

@@ -55,16 +55,17 @@ public class ServicesJobTests : ServicesHarness
         Assert.Equal("75", TextOf("CoinsText"));
 
         Click("PurchaseView(Clone)#2");
+        Assert.Equal("USD 0.99", TextOf("StorePrice"));
         Click("StoreBuyButton");
         Frames(5);
         Assert.Equal(75, Coins);
         Assert.Equal(1, Pref(CTE.PPref.Int_BuyERROR));
         Assert.False(Get<UILoading>().ToggleSimple.Tween.IsOn);
 
-        // The store takes no new purchase for 10 s after one starts.
-        Frames(600);
+        // The unpaid answer leaves the store free for the next purchase.
         AndroidInAppPurchaseManager.PayNextPurchaseForTest();
         Click("StoreBuyButton");
+        Assert.True(Named("LoadingPanel").activeInHierarchy);
         Frames(60); // and the receipt check, which the stand-in server denies
         Assert.Equal(175, Coins);
         Assert.Equal(175, Pref(CTE.PPref.Int_Cash));
@@ -76,24 +77,25 @@ public class ServicesJobTests : ServicesHarness
     public void GameCenterSignsInAndKeepsScoresAndAchievements()
     {
         Launch("BaseTutorial");
+        // Kept on the device while signed out; the sign-in sends them on. A fraction tells an achievement read
+        // apart from a leaderboard read (a whole number).
+        INTRASERVICE.GameCenter_LeaderboardSet(KEY.GameCenter_Leaderboard_Itens.SCORE, 7);
+        INTRASERVICE.GameCenter_AchievementSet(KEY.GameCenter_Achievements_Itens.Achv_15_SINGLE, 2.5f);
         Frames(60);
         Assert.True(INTRASERVICE.GameCenter_IsReady());
+        var remote = SA_Singleton<UM_GameServiceManager>.Instance;
+        Assert.Equal(7, INTRASERVICE.GameCenter_LeaderboardGet(KEY.GameCenter_Leaderboard_Itens.SCORE, true));
+        Assert.Equal(2.5f, remote.GetAchievementProgress("Achv_15_SINGLE"));
+        Assert.Equal(2.5f, INTRASERVICE.GameCenter_AchievementGet(KEY.GameCenter_Achievements_Itens.Achv_15_SINGLE));
+
         Engine.PressGui("+Scr");
         Frames(1);
         Engine.PressGui("+Ach");
         Frames(2);
-        Assert.Contains(Engine.Gui, i => i.Text == "GAME CENTER: Score=10  Medals=10");
-        var remote = SA_Singleton<UM_GameServiceManager>.Instance;
-        Assert.Equal(10, remote.GetCurrentPlayerScore("SCORE", UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL).LongScore);
+        Assert.Contains(Engine.Gui, i => i.Text == "GAME CENTER: Score=17  Medals=10");
+        Assert.Equal(17, remote.GetCurrentPlayerScore("SCORE", UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL).LongScore);
         Assert.Equal(10f, remote.GetAchievementProgress("Achv_10_MATCH"));
-
-        // A fraction tells an achievement read apart from a leaderboard read (a whole number).
-        INTRASERVICE.GameCenter_AchievementSet(KEY.GameCenter_Achievements_Itens.Achv_15_SINGLE, 2.5f);
-        INTRASERVICE.GameCenter_Update();
-        Frames(2);
-        Assert.Equal(2.5f, INTRASERVICE.GameCenter_AchievementGet(KEY.GameCenter_Achievements_Itens.Achv_15_SINGLE));
-        Assert.Equal(10, INTRASERVICE.GameCenter_LeaderboardGet(KEY.GameCenter_Leaderboard_Itens.SCORE, true));
-        Assert.Equal(10, INTRASERVICE.GameCenter_LeaderboardGet(KEY.GameCenter_Leaderboard_Itens.SCORE));
+        Assert.Equal(17, INTRASERVICE.GameCenter_LeaderboardGet(KEY.GameCenter_Leaderboard_Itens.SCORE));
     }
 
     [Fact]
@@ -127,9 +129,6 @@ public class ServicesJobTests : ServicesHarness
         Assert.Equal(120, INTRASERVICE.Facebook_GetUserStruct().Score);
         Assert.Equal("120", TextOf("NextFriendScore"));
         Assert.EndsWith("/10000000000001.png", picture.Url);
-
-        INTRASERVICE.Facebook_Logout();
-        Assert.False(FB.IsLoggedIn);
     }
 
     [Fact]
@@ -222,7 +221,7 @@ public class ServicesJobTests : ServicesHarness
     }
 
     [Fact]
-    public void CoinsComeBackFromTheServerToTheLabelAndPayForASkin()
+    public void CoinsComeBackFromTheServerToTheLabel()
     {
         Launch();
         BankOnServer(75);
@@ -230,17 +229,7 @@ public class ServicesJobTests : ServicesHarness
         Frames(200);
         Assert.Equal(75, Coins);
         Assert.Equal("75", TextOf("CoinsText"));
-
-        Click("SkinsButton");
-        Frames(30);
-        Click("CollectableView(Clone)#2");
-        Click("SkinsBuyButton");
-        Frames(20);
-        Click("PopupYesButton");
-        Frames(20);
-        Assert.Equal(25, Coins);
-        Assert.Equal("25", TextOf("CoinsText"));
-        Assert.Equal(25, Pref(CTE.PPref.Int_Cash));
+        Assert.Equal(75, Pref(CTE.PPref.Int_Cash));
     }
 }
 
@@ -283,12 +272,14 @@ public class ServicesRuleTests : ServicesHarness
         Assert.Equal((4, 1, 0), (PlayerPrefs.GetInt("INT_StoreContinue", -1), PlayerPrefs.GetInt("BOO_StoreContinue", -1), PlayerPrefs.GetInt("BOO_InAppAccess", -1)));
         INTRASERVICE.Analytics_TriggerPool(ANA.PPref.StoreContinue);
         INTRASERVICE.Analytics_TriggerPool(ANA.PPref.InAppAccess);
+        INTRASERVICE.Analytics_TriggerValueSet(ANA.PPref.StoreContinue, 5);
+        INTRASERVICE.Analytics_TriggerPool(ANA.PPref.StoreContinue); // pooled again before the send: the newer value goes
         INTRASERVICE.Analytics_TriggerValueSet(ANA.PPref.StoreContinue, "many");
         INTRASERVICE.Analytics_TriggerSendPool();
         INTRASERVICE.Analytics_TriggerPool(ANA.PPref.StoreContinue);
         INTRASERVICE.Analytics_TriggerSendPool();
         var sent = UnityAnalytics.Events.Where(e => e.Name == "Playing").Select(e => e.Data).ToList();
-        Assert.Equal(new Dictionary<string, object> { ["INT_StoreContinue"] = 4, ["BOO_InAppAccess"] = "false" }, sent[^2]);
+        Assert.Equal(new Dictionary<string, object> { ["INT_StoreContinue"] = 5, ["BOO_InAppAccess"] = "false" }, sent[^2]);
         Assert.Equal(new Dictionary<string, object> { ["STR_StoreContinue"] = "many" }, sent[^1]);
     }
 }

@@ -1,7 +1,6 @@
 // Stands in for the Everyplay SDK (static class Everyplay): gameplay recording, playback and video sharing.
 // Events arrive on a later frame, never inside the call that caused them.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class Everyplay
@@ -15,9 +14,6 @@ public static class Everyplay
     static Action<bool> readyHandlers;
     static bool ready, recording, paused;
     static int recordingsMade, lastUploadId;
-
-    /// <summary>Metadata stored by SetMetadata.</summary>
-    public static readonly Dictionary<string, object> Metadata = new Dictionary<string, object>();
 
     /// <summary>The SDK is ready once the engine runs: each listener hears ReadyForRecording(true) a frame after subscribing.</summary>
     public static event Action<bool> ReadyForRecording
@@ -61,7 +57,7 @@ public static class Everyplay
     public static void PauseRecording() { if (recording) paused = true; }
     public static void ResumeRecording() { if (recording) paused = false; }
 
-    public static void SetMetadata(string key, object value) => Metadata[key] = value;
+    public static void SetMetadata(string key, object value) { }
 
     public static void PlayLastRecording()
     {

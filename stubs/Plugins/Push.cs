@@ -23,7 +23,7 @@ public class GoogleCloudMessageService : SA_Singleton<GoogleCloudMessageService>
     bool initialized;
 
     public string registrationId { get; private set; }
-    public string lastMessage { get; private set; } = string.Empty;
+    public string lastMessage { get; } = string.Empty;   // no push arrives here
 
     public void Init() => initialized = true;
 

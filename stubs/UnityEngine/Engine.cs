@@ -39,6 +39,7 @@ namespace UnityEngine
             ? p : Path.Combine(Directory.GetCurrentDirectory(), ".userdata");
 
         internal static string PressedGuiText;
+        internal static int PressedGuiIndex, PressedGuiSeen;
         internal static readonly List<Task> PendingRequests = new List<Task>();
         internal static double Now;                 // Time.time
         internal static float Delta = 1f / 60f;     // Time.deltaTime
@@ -55,6 +56,7 @@ namespace UnityEngine
         static readonly HashSet<int> nextMouse = new HashSet<int>(), mouse = new HashSet<int>();
         static readonly HashSet<KeyCode> nextKeys = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>();
         static string nextGui, pendingLevel;
+        static int nextGuiIndex;
         static long stamp;
         static bool inLogHandler;
 
@@ -78,7 +80,7 @@ namespace UnityEngine
 
             mouse.UnionWith(nextMouse); nextMouse.Clear();
             keys.UnionWith(nextKeys); nextKeys.Clear();
-            PressedGuiText = nextGui; nextGui = null;
+            PressedGuiText = nextGui; PressedGuiIndex = nextGuiIndex; PressedGuiSeen = 0; nextGui = null;
 
             var clicked = clicks.ToArray();
             clicks.Clear();
@@ -186,7 +188,8 @@ namespace UnityEngine
 
         public static void PressMouse(int button) { nextMouse.Add(button); }
         public static void PressKey(KeyCode key) { nextKeys.Add(key); }
-        public static void PressGui(string text) { nextGui = text; }
+        // The nth button drawn with this text (compared trimmed) in the next frame's OnGUI.
+        public static void PressGui(string text, int nth = 1) { nextGui = text.Trim(); nextGuiIndex = nth; }
 
         public static bool Click(GameObject go)
         {

@@ -53,11 +53,11 @@ namespace UnityEngine
             set { s_Skin = value; }
         }
 
-        // True (once) when Engine.PressGui queued this text.
+        // True (once) when Engine.PressGui queued this text and this is its nth button.
         public static bool Button(Rect position, string text, GUIStyle style)
         {
             Record("Button", text, style);
-            if (text == null || Engine.PressedGuiText != text) return false;
+            if (text == null || Engine.PressedGuiText != text.Trim() || ++Engine.PressedGuiSeen < Engine.PressedGuiIndex) return false;
             Engine.PressedGuiText = null;
             return true;
         }
