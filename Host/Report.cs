@@ -103,10 +103,12 @@ namespace Host
             return same.Count > 1 ? go.name + "#" + (same.IndexOf(go) + 1) : go.name;
         }
 
+        // Its label, and the marks a skin row shows: its lock and the check of the skin worn.
         static string Caption(Button b)
         {
             var label = b.GetComponentsInChildren<Text>().FirstOrDefault(t => t.text.Length > 0);
-            return label == null ? "" : "(" + Flat(label.text) + ")";
+            var marks = b.GetComponentsInChildren<Image>().Where(i => (i.name == "Lock" || i.name == "Check") && Shown(i)).Select(i => " " + i.name.ToLowerInvariant());
+            return label == null ? "" : "(" + Flat(label.text) + string.Concat(marks) + ")";
         }
 
         static string Flat(string s) => s == null ? "" : s.Replace("\r", "").Replace("\n", " / ");
