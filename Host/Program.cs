@@ -66,9 +66,7 @@ namespace Host
                     Engine.Frame();
                     return true;
                 case "gui":
-                    int hash = arg.LastIndexOf('#'), nth;
-                    if (hash > 0 && int.TryParse(arg.Substring(hash + 1), out nth)) Engine.PressGui(arg.Substring(0, hash), nth);
-                    else Engine.PressGui(arg);
+                    Engine.PressGui(Report.Nth(arg, out int nth), nth);
                     Engine.Frame();
                     return true;
                 case "load":

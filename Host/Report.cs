@@ -89,10 +89,17 @@ namespace Host
         // for the rows that prefabs make under one name.
         public static GameObject Find(string name)
         {
-            int hash = name.LastIndexOf('#'), n = 1;
-            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
-            else n = 1;
+            name = Nth(name, out int n);
             return n <= 1 ? GameObject.Find(name) : Same(name).Skip(n - 1).FirstOrDefault();
+        }
+
+        // "NAME#N" is NAME and N; a name without a number is the first.
+        public static string Nth(string name, out int n)
+        {
+            int hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) return name.Substring(0, hash);
+            n = 1;
+            return name;
         }
 
         static IEnumerable<GameObject> Same(string name) => Engine.SceneObjects.Where(g => g.name == name && g.activeInHierarchy);
