@@ -73,6 +73,7 @@ public class Manager_Demo_AUTO : MonoBehaviour
         Debug.Log("* * * (DEMO AUTO) -------- STARTED ------");
         INTRASERVICE.DelegatePurchase = new INTRASERVICE.MultiDelegatePurchase(CallBack_Purchase);                               
         INTRASERVICE.DelegateAdvertise = new INTRASERVICE.MultiDelegateAdvertise(CallBack_Advertise);
+        INTRASERVICE.AdsInit_ServiceRevMob();
     }    
     // ####################################     GUI    
     void OnGUI()

@@ -450,6 +450,7 @@ public class Manager_Demo_MANUAL : MonoBehaviour
         if(Button("INIT",Color.yellow))
         {
            INTRASERVICE.AdsInit_ServiceRevMob();
+           INTRASERVICE.AdsBanner_Create_RevMob();
         }
         if(Button("HIDE",Color.yellow))
         {            

@@ -173,7 +173,6 @@ public class AdsTests : AdsBase
         Host.Program.Run("gui", " HIDE #2");
         Assert.False(INTRASERVICE.AdsBanner_IsAlive_StartApp());
 
-        INTRASERVICE.AdsInit_ServiceRevMob(); // the demo starts no RevMob itself
         Host.Program.Run("gui", "CREATE#3");
         Host.Program.Run("gui", "SHOW#3");
         Frames(1);

@@ -408,6 +408,12 @@ public class MenuDemoTests : MenuBase
         Press("Up+Ach");
         Assert.Equal(10, INTRASERVICE.GameCenter_LeaderboardGet(KEY.GameCenter_Leaderboard_Itens.SCORE, true));
         Assert.Equal(10f, INTRASERVICE.GameCenter_AchievementGet(KEY.GameCenter_Achievements_Itens.Achv_10_MATCH, true));
+        Host.Program.Run("gui", "INIT#3");
+        Host.Program.Run("gui", "SHOW#2");
+        Frames(1);
+        Assert.True(INTRASERVICE.AdsBanner_IsDisplay_RevMob());
+        Host.Program.Run("gui", "HIDE#3");
+        Assert.False(INTRASERVICE.AdsBanner_IsDisplay_RevMob());
         Press("AdMOB");
         Press("SHOW");
         Assert.True(INTRASERVICE.AdsBanner_IsDisplay_AdMob());
