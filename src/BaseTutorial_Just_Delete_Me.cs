@@ -75,6 +75,8 @@ public class BaseTutorial_Just_Delete_Me : MonoBehaviour
       // Registration replaces any delegates set earlier for purchase and advertise callbacks.
       INTRASERVICE.DelegatePurchase = CallBack_Purchase;
       INTRASERVICE.DelegateAdvertise = CallBack_Advertise;
+      INTRASERVICE.AdsInit_ServiceRevMob();
+      INTRASERVICE.AdsBanner_Create_RevMob();
 	}
 	
     

@@ -439,6 +439,11 @@ public class MenuDemoTests : MenuBase
         Frames(200);
         Press("START");
         Assert.True(Drawn("Everyplay >> Recording ..."));
+        Press("SHOW");
+        Press("HIDE");
+        Assert.False(INTRASERVICE.AdsBanner_IsDisplay_RevMob());
+        Assert.False(INTRASERVICE.AdsBanner_IsDisplay_StartApp());
+        Assert.False(Logged("NullReferenceException"));
         Press("AUTO");
         Assert.Equal("DEMO_AUTO", Scenes.Current);
     }

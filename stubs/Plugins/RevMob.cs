@@ -58,7 +58,7 @@ public class RevMobBanner
 
     public void Hide()
     {
-        if (IsReleased || !IsShown) return;
+        if (IsReleased) return;
         IsShown = false;
         session.Send("AdHidden", "Banner");
     }
