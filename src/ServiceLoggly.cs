@@ -73,9 +73,8 @@ public class ServiceLoggly : Service< ServiceLoggly >
 
 	public void HandleLog( string logString, string stackTrace, LogType type )
 	{
-		// Only LogType.Error passes, so Log, Warning, Assert and Exception entries, including
-		// those from ReportException, are dropped here.
-		if( type != LogType.Error )
+		// Plain Log entries are dropped; Warning, Assert, Error and Exception entries are sent.
+		if( type == LogType.Log )
 			return;
 
 		// KEY.appName prefixes every message so entries from several apps can be told apart in one

@@ -110,7 +110,7 @@ public class ServicePush : Service< ServicePush >
 	}
 	public void LocalMsgShow( string st )
 	{
-		SA_Singleton<UM_NotificationController>.Instance.ShowNotificationPoup("Hello", "Notification popup test");
+		SA_Singleton<UM_NotificationController>.Instance.ShowNotificationPoup(KEY.appName, st);
 
 		Debug.Log( "* * * (Push) Show Local Msg: " + st );
 	}

@@ -55,8 +55,7 @@ public class ServiceRevMob : MonoBehaviour
 	{
 		ServiceRevMob.delegateFunction = _delegateFunction;
 		banner_position                = my_banner_position;
-		// The iOS ID is stored under the "Android" key and the Android ID under "IOS".
-		ServiceRevMob.REVMOB_APP_IDS   = new Dictionary<string, string>() {{ "Android", RevMobID_IOs }, { "IOS", RevMobID_Android }};
+		ServiceRevMob.REVMOB_APP_IDS   = new Dictionary<string, string>() {{ "Android", RevMobID_Android }, { "IOS", RevMobID_IOs }};
 
 		// The second argument names the object that receives the SDK callbacks below by name, so
 		// renaming these methods stops them being called.
@@ -66,8 +65,7 @@ public class ServiceRevMob : MonoBehaviour
 	}
 
 	/// <summary>
-	/// In the editor no banner is created, so the later Hide, Show and Destroy calls would hit a
-	/// null banner.
+	/// In the editor no banner is created.
 	/// </summary>
 	public void BannerCreate()
 	{
@@ -86,22 +84,24 @@ public class ServiceRevMob : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Hide, Show and Destroy assume BannerCreate succeeded; after BannerDestroy the banner is
-	/// null.
+	/// Hide, Show and Destroy do nothing to a banner that was not created or was destroyed.
 	/// </summary>
 	public void BannerHide()
 	{ 
-		banner.Hide();
+		if( banner != null )		banner.Hide();
 		banner_visible = false;
 	}
 	public void BannerShow()
-	{ banner.Show();
+	{ if( banner != null )		banner.Show();
 	}
 	
 	public void BannerDestroy()
 	{
-		banner.Hide();
-		banner.Release();
+		if( banner != null )
+		{
+			banner.Hide();
+			banner.Release();
+		}
 		banner = null;
 		
 		banner_visible = false;

@@ -197,7 +197,7 @@ public class ServiceStartApp : Service<ServiceStartApp> {
 
     // INITERSTITIAL:
     public void ShowInterstitial() {
-        StartApp.StartAppWrapper.showAd();
+        StartApp.StartAppWrapper.showAd(new AdDisplayListenerImplementation());
         StartApp.StartAppWrapper.loadAd();
     }
 
@@ -255,8 +255,7 @@ public class ServiceStartApp : Service<ServiceStartApp> {
         if (Application.isEditor) {
             return;
         } else {
-            // Only the BOTTOM position is removed, whatever position was used in BannerCreate.
-            StartApp.StartAppWrapper.removeBanner(StartApp.StartAppWrapper.BannerPosition.BOTTOM);       // ANDROID , HIDE ...
+            StartApp.StartAppWrapper.removeBanner(banner_position == BannerPosition.TOP ? StartApp.StartAppWrapper.BannerPosition.TOP : StartApp.StartAppWrapper.BannerPosition.BOTTOM);       // ANDROID , HIDE ...
         }
     }
     

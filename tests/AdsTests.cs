@@ -164,7 +164,9 @@ public class AdsTests : AdsBase
         Assert.True(INTRASERVICE.AdsBanner_IsDisplay_AdMob());
         Assert.Equal(Color.green, GuiButton("SHOW").Color);
 
-        // Each network's row repeats SHOW, HIDE and CREATE: the host presses the Nth as TEXT#N.
+        // Each network's row repeats SHOW, HIDE and CREATE: the host presses the Nth as TEXT#N. This StartApp
+        // banner is set at the top, where HIDE takes it from.
+        Service<ServiceStartApp>.Instance.Init(INTRASERVICE.myCallBack_Advertise, ServiceStartApp.BannerPosition.TOP);
         Host.Program.Run("gui", "CREATE#2");
         Frames(61);
         Assert.True(INTRASERVICE.AdsBanner_IsLoaded_StartApp());
@@ -172,7 +174,14 @@ public class AdsTests : AdsBase
         Assert.True(INTRASERVICE.AdsBanner_IsAlive_StartApp());
         Host.Program.Run("gui", " HIDE #2");
         Assert.False(INTRASERVICE.AdsBanner_IsAlive_StartApp());
+        Assert.Empty(StartApp.StartAppWrapper.BannersShown);
+        Service<ServiceStartApp>.Instance.ShowInterstitial(); // its display listener hears it shown
+        Frames(1);
+        Assert.True(INTRASERVICE.AdsBanner_IsDisplay_StartApp());
 
+        // This build is Android's: RevMob starts with the Android app id.
+        ServiceRevMob.instance.Init(INTRASERVICE.myCallBack_Advertise, ServiceRevMob.BannerPosition.BOTTOM, "ios-app", "android-app");
+        Assert.True(Logged("session started for app android-app"));
         Host.Program.Run("gui", "CREATE#3");
         Host.Program.Run("gui", "SHOW#3");
         Frames(1);
@@ -180,6 +189,10 @@ public class AdsTests : AdsBase
         Host.Program.Run("gui", "HIDE#3");
         Frames(1);
         Assert.False(INTRASERVICE.AdsBanner_IsDisplay_RevMob());
+        Host.Program.Run("gui", "DESTROY#2"); // RevMob's; HIDE and SHOW then find no banner
+        Host.Program.Run("gui", "HIDE#3");
+        Host.Program.Run("gui", "SHOW#3");
+        Assert.False(Logged("NullReferenceException"));
 
         // SHOW restarts the watchdog of the banner the rotation holds, for the server's switch time (45 s).
         Run(48);
@@ -202,6 +215,11 @@ public class AdsTests : AdsBase
         var sent = Server.LogLines.Skip(before).ToList();
         Assert.Contains(sent, l => l.StartsWith("Error: [" + KEY.appName + "] ") && l.Contains("AdMob Show Banner"));
         Assert.DoesNotContain(sent, l => l.StartsWith("Log:"));
+        // Warnings and exceptions go too: the quit button's when the menu comes up, and one the game reports.
+        Get<ServiceLoggly>().ReportException(new InvalidOperationException("save lost"));
+        Frames(60);
+        Assert.Contains("Warning: [" + KEY.appName + "] OnQuit was not set in Editor.", Server.LogLines);
+        Assert.Contains("Exception: [" + KEY.appName + "] save lost", Server.LogLines);
     }
 }
 

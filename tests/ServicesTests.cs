@@ -155,6 +155,8 @@ public class ServicesJobTests : ServicesHarness
         Frames(1);
         Assert.Equal(("111", "CUSTOM", "IAM BACK", "0"), (PrefText(CTE.PPref.Str_PushMsgID), PrefText(CTE.PPref.Str_PushMsgType),
             PrefText(CTE.PPref.Str_PushMsgText), PrefText(CTE.PPref.Str_PushMsgWait)));
+        Service<ServicePush>.Instance.LocalMsgShow("Come back soon");
+        Assert.True(Logged("notification popup: " + KEY.appName + ": Come back soon"));
     }
 
     [Fact]

@@ -45,23 +45,30 @@ namespace StartApp
             if (initialized) Engine.Later(LoadSeconds, () => interstitialLoaded = true);
         }
 
-        /// <summary>Shows the loaded rewarded video (else the loaded interstitial); each load is shown once.</summary>
-        public static void showAd()
+        public static void showAd() => showAd(null);
+
+        /// <summary>Shows the loaded rewarded video (else the loaded interstitial); each load is shown once. The
+        /// display listener hears it shown, then hidden when it ends.</summary>
+        public static void showAd(AdDisplayListener listener)
         {
             if (videoLoaded)
             {
                 videoLoaded = false;
                 Debug.Log("StartApp: showing a rewarded video");
+                Engine.Later(0, () => listener?.adDisplayed());
                 Engine.Later(PlaySeconds, () =>
                 {
                     Debug.Log("StartApp: video watched to the end");
                     videoListener?.onVideoCompleted();
+                    listener?.adHidden();
                 });
             }
             else if (interstitialLoaded)
             {
                 interstitialLoaded = false;
                 Debug.Log("StartApp: showing an interstitial");
+                Engine.Later(0, () => listener?.adDisplayed());
+                Engine.Later(PlaySeconds, () => listener?.adHidden());
             }
             else Debug.Log("StartApp: showAd with no ad loaded");
         }
