@@ -26,7 +26,7 @@ public class ServiceEveryplay : Service<ServiceEveryplay>
         Everyplay.RecordingStarted += RecordingStartedDelegate;
         Everyplay.RecordingStopped += RecordingStoppedDelegate;
         Everyplay.ReadyForRecording += OnReadyForRecording;
-        Everyplay.UploadDidComplete += (videoId) => everyplay_UploadDidComplete(videoId);
+        Everyplay.UploadDidComplete += everyplay_UploadDidComplete;
         Debug.Log("* * * (Everyplay) Init ...");
 
     }
@@ -34,6 +34,8 @@ public class ServiceEveryplay : Service<ServiceEveryplay>
     {
         Everyplay.RecordingStarted -= RecordingStartedDelegate;
         Everyplay.RecordingStopped -= RecordingStoppedDelegate;
+        Everyplay.ReadyForRecording -= OnReadyForRecording;
+        Everyplay.UploadDidComplete -= everyplay_UploadDidComplete;
         Debug.Log("* * * (Everyplay) Destroy ...");
 
     }

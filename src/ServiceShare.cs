@@ -41,7 +41,6 @@ public ServiceShare()
 
 	public void ShareScreenshot( Texture2D texture )
 	{
-		// The file is written as PNG, but the intent below declares image/jpeg.
 		byte[] bytes = texture.EncodeToPNG ();
 		// The name has one-second resolution, so two shares within one second overwrite the same
 		// file.
@@ -65,7 +64,7 @@ public ServiceShare()
 			AndroidJavaObject uri				= fileClass.CallStatic<AndroidJavaObject>("parse", "file://" + filename);
 
 			intent.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uri);
-			intent.Call<AndroidJavaObject>("setType", "image/jpeg");
+			intent.Call<AndroidJavaObject>("setType", "image/png");
 
 			AndroidJavaClass unity		= new AndroidJavaClass( "com.unity3d.player.UnityPlayer" );
 
