@@ -651,6 +651,8 @@ public class INTRASERVICE : MonoBehaviour
     /// </summary>
     public static bool Facebook_Login()
     {
+        Service<ServiceFacebook>.Instance.OnConnectionFinished -= new Action(CallBack_OnConnectionFinished);
+        Service<ServiceFacebook>.Instance.OnConnectionCancelled -= new Action(CallBack_OnConnectionCancelled);
         Service<ServiceFacebook>.Instance.OnConnectionFinished += new Action(CallBack_OnConnectionFinished);
         Service<ServiceFacebook>.Instance.OnConnectionCancelled += new Action(CallBack_OnConnectionCancelled);
         Service<ServiceFacebook>.Instance.Login();

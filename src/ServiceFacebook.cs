@@ -158,7 +158,7 @@ public class ServiceFacebook : Service<ServiceFacebook>
     void OnGetUserInfoResult(FBResult result)
 	{
                     Debug.Log("* * * (Facebook) get user info result 1: '" + result.Text + "'");
-		if (result.Text != string.Empty)
+		if (!string.IsNullOrEmpty(result.Text))
 		{
 		    var resultDictionary = (Dictionary<string, object>)MiniJSONV.Json.Deserialize(result.Text);
                     Debug.Log("* * * (Facebook) get user info result 2");
@@ -237,7 +237,7 @@ public class ServiceFacebook : Service<ServiceFacebook>
 	{
 		Debug.Log(result.Text);
 
-		if (result.Text != string.Empty)
+		if (!string.IsNullOrEmpty(result.Text))
 		{
 			var resultDictionary = (Dictionary<string, object>)MiniJSONV.Json.Deserialize(result.Text);				
 			var pictureData = (Dictionary<string, object>)resultDictionary["data"];
@@ -257,7 +257,7 @@ public class ServiceFacebook : Service<ServiceFacebook>
         try
         {
 
-		if (result.Text != string.Empty)
+		if (!string.IsNullOrEmpty(result.Text))
 		{
 			var resultDictionary = (Dictionary<string, object>)MiniJSONV.Json.Deserialize(result.Text);
 				
@@ -345,7 +345,7 @@ public class ServiceFacebook : Service<ServiceFacebook>
 
 	void OnFriendPictureLoaded(FBResult result)
 	{
-		if (result.Text != string.Empty)
+		if (!string.IsNullOrEmpty(result.Text))
 		{
 			var resultDictionary = (Dictionary<string, object>)MiniJSONV.Json.Deserialize(result.Text);
 			var pictureData = (Dictionary<string, object>)resultDictionary["data"];

@@ -132,9 +132,31 @@ public class ServicesJobTests : ServicesHarness
     }
 
     [Fact]
+    public void FacebookDemoLoginEndsOnceEachTimeAlsoWhenLoggedOutWhileItsRequestsRun()
+    {
+        Launch("BaseTutorial");
+        Frames(10);
+        int finished = 0;
+        INTRASERVICE.Facebook_OnConnectionFinished += () => finished++;
+        Engine.PressGui("LOGIN");
+        Frames(1);
+        Engine.PressGui("LOGOUT"); // as the user's details are asked for: that request and the next ones fail
+        Frames(10);
+        Assert.Equal(1, finished);
+
+        Engine.PressGui("LOGIN");
+        Frames(5);
+        Engine.PressGui("LOGOUT"); // while the friends' pictures load
+        Frames(10);
+        Assert.Equal(2, finished);
+        Assert.DoesNotContain(Engine.Logs, l => l.Type == LogType.Exception);
+    }
+
+    [Fact]
     public void PushRegistersSchedulesCancelsAndKeepsTheEchoMessage()
     {
         Launch("BaseTutorial");
+        Assert.False(INTRASERVICE.PushNotification_IsReady()); // the registration answers in the first frame
         Frames(100);
         Assert.True(INTRASERVICE.PushNotification_IsReady());
         string id = INTRASERVICE.PushNotification_GetKey();

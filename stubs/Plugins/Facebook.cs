@@ -16,9 +16,9 @@ namespace Facebook
     public class FBResult
     {
         public string Text { get; }
-        public string Error { get; }   // null when the call worked; Text is "" when it did not
+        public string Error { get; }   // null when the call worked; Text is null when it did not
 
-        internal FBResult(string text, string error = null) { Text = text ?? string.Empty; Error = error; }
+        internal FBResult(string text, string error = null) { Text = text; Error = error; }
 
         public override string ToString() => Error ?? Text;
     }
