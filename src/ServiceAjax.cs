@@ -21,6 +21,7 @@ public class ServiceAjax : Service<ServiceAjax>
     private bool    isReady;
     private bool    serviceInitiated;
     private bool    first_stat_done         = false;
+    private bool    last_time_added         = false;
 
     private string  facebook_ID             = string.Empty;
     private bool    facebookID_was_set      = false;
@@ -371,11 +372,12 @@ public class ServiceAjax : Service<ServiceAjax>
         form.AddField("PushMsgWait", PPrefStrGet(CTE.PPref.Str_PushMsgWait));
         form.AddField("PushMsgText", PPrefStrGet(CTE.PPref.Str_PushMsgText));
         
-        if (!first_stat_done)
+        if (!first_stat_done && !last_time_added)
         {
             int time_played = PPrefIntGet(CTE.PPref.Int_TimeGameTot);
             time_played += PPrefLocalIntGet(ServiceAjax.PPrefLocal.Config_LAST_TIME_PLAYING);
             PPrefIntSet(CTE.PPref.Int_TimeGameTot, time_played);
+            last_time_added = true;
         }
         int time_played_max = PPrefIntGet(CTE.PPref.Int_TimeGameMax);
         int time_played_now = PPrefLocalIntGet(ServiceAjax.PPrefLocal.Config_LAST_TIME_PLAYING);
@@ -656,6 +658,7 @@ public class ServiceAjax : Service<ServiceAjax>
                     XmlNodeList apps = DATA.SelectNodes("APP");
                     foreach (XmlNode app in apps)
                     {
+                        _id = string.Empty;
                         foreach (XmlNode childrenNode  in app ) 
                         {
                             if (childrenNode.Name == "id") {_id = childrenNode.InnerText;}

@@ -253,6 +253,7 @@ public class AdsRulesTests : AdsBase
     public void ARefusedReportKeepsTheCountersAndAnAcceptedOneSubtractsWhatItSent()
     {
         Launch();
+        PlayerPrefs.SetInt(Local.Config_LAST_TIME_PLAYING.ToString(), 30); // the last session's time, as it was saved
         Server.RefuseReports = true;
         Frames(1);
         long awake = Summed("Awake"), play = Summed("Play");
@@ -268,6 +269,7 @@ public class AdsRulesTests : AdsBase
         Assert.Equal(1, Pref(P.Int_Play));
         Assert.Equal(awake + 1, Summed("Awake"));
         Assert.Equal(play, Summed("Play"));
+        Assert.Equal(30, Summed("TimeGameTot")); // added once, not at each try
     }
 
     [Fact]
