@@ -31,9 +31,8 @@ public class ServiceCash : Service<ServiceCash>
         // ADJUST cash value
         rx_value = rx_value.Trim('\'');
         int reedeem = 0;
-        int.TryParse(rx_value, out reedeem);
-
-        PlayerPrefs.SetInt(CTE.PPref.Int_Cash.ToString(), reedeem);
+        if (int.TryParse(rx_value, out reedeem))
+            PlayerPrefs.SetInt(CTE.PPref.Int_Cash.ToString(), reedeem);
         Debug.Log("* * * (ServiceCash) REEDEM 'CASH' value: (" + rx_value + ")" + reedeem.ToString());
     }
 }

@@ -9,6 +9,8 @@ public class ServiceGameCenter : Service<ServiceGameCenter>
 
     public void Authenticate()
     {
+        UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
+        UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
         UM_GameServiceManager.OnPlayerConnected += OnPlayerConnected;
         UM_GameServiceManager.OnPlayerDisconnected += OnPlayerDisconnected;
         SA_Singleton<UM_GameServiceManager>.Instance.Connect();
@@ -44,6 +46,7 @@ public class ServiceGameCenter : Service<ServiceGameCenter>
 
         if (IsReady())
         {
+            UM_GameServiceManager.ActionScoreSubmitted -= HandleActionScoreSubmitted;
             UM_GameServiceManager.ActionScoreSubmitted += HandleActionScoreSubmitted;
             SA_Singleton<UM_GameServiceManager>.Instance.SubmitScore(id, hiScore);
             Debug.Log("* * * (Game Center) Leaderboard SET value to 'REMOTE'");

@@ -22,9 +22,9 @@ public sealed class WebService : Service<WebService> {
 		while (requestCount > WebConcurrentRequests) {
 			yield return null;
 		}
+		requestCount++;
 		yield return new WaitForEndOfFrame();
 
-		requestCount++;
 		int count = 0;
 		while (count < WebFetchTries) {
 			if (IsVerbosing) {
@@ -39,7 +39,7 @@ public sealed class WebService : Service<WebService> {
 				break;
 			}
 			if (IsVerbosing) {
-				Debug.Log("WWW Returned in " + DateTime.Now.Subtract(t1).Milliseconds);
+				Debug.Log("WWW Returned in " + DateTime.Now.Subtract(t1).TotalMilliseconds);
 			}
 			if (www.error != null) {
 				if (IsVerbosing) {
@@ -54,7 +54,7 @@ public sealed class WebService : Service<WebService> {
 					parser(www, form);
 				}
 				if (IsVerbosing) {
-					Debug.Log("Parsed in " + DateTime.Now.Subtract(t1).Milliseconds);
+					Debug.Log("Parsed in " + DateTime.Now.Subtract(t1).TotalMilliseconds);
 				}
 				www.Dispose();
 				break;
