@@ -38,6 +38,7 @@ namespace UnityEngine
             get { return m_Enabled; }
             set
             {
+                CheckAlive();
                 if (m_Enabled == value) return;
                 m_Enabled = value;
                 if (destroyed || go == null || !go.live || !awoken) return;
@@ -57,6 +58,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
         {

@@ -33,6 +33,12 @@ namespace UnityEngine
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
         public override int GetHashCode() { return id; }
 
+        // The engine side of a destroyed object throws, as a script reaching it does in Unity.
+        internal void CheckAlive()
+        {
+            if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+        }
+
         // Removed at the end of the frame (after t seconds of game time when t > 0).
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.QueueDestroy(obj, t); }
@@ -51,6 +57,11 @@ namespace UnityEngine
             foreach (var o in Engine.FindAll(typeof(T))) list.Add((T)o);
             return list.ToArray();
         }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     // Instantiate: copies a GameObject tree; each component is a new instance (its field initializers run) given the

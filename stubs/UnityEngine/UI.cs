@@ -8,7 +8,8 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         Color m_Color = Color.white;
-        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+        // A change marks the graphic for redraw, which asks the engine whether it is active.
+        public virtual Color color { get { return m_Color; } set { if (m_Color != value) CheckAlive(); m_Color = value; } }
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -66,7 +67,9 @@ namespace UnityEngine.UI
 
     public class LayoutElement : UIBehaviour
     {
-        public virtual float preferredWidth { get; set; } = -1;
+        float m_PreferredWidth = -1;
+        // A change marks the layout for rebuild, which asks the engine whether it is active.
+        public virtual float preferredWidth { get { return m_PreferredWidth; } set { if (m_PreferredWidth != value) CheckAlive(); m_PreferredWidth = value; } }
     }
 
     [RequireComponent(typeof(Canvas))]
