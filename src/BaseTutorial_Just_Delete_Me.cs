@@ -222,6 +222,8 @@ public class BaseTutorial_Just_Delete_Me : MonoBehaviour
             INTRASERVICE.Everyplay_Start();
          if (Button("PLAY", Color.green))
             INTRASERVICE.Everyplay_Playback();
+         Button(string.Empty);
+         Button(string.Empty);
       }
       else
       {

@@ -103,6 +103,19 @@ public class CollectableView : View<CollectableData>
     }
 
     /// <summary>
+    /// The coins handler goes with the view, so a rebuilt or closed list leaves none behind.
+    /// </summary>
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+
+        if (CoinsManager.IsInstanced)
+        {
+            CoinsManager.Instance.OnCoinsUpdated -= onCoinsUpdated;
+        }
+    }
+
+    /// <summary>
     /// Called when the button has been clicked.
     /// </summary>
     public void onClick()

@@ -34,8 +34,22 @@ public class SkinItemSpacer : MonoBehaviour
         onScreenChanged();
     }
     
+    void OnDestroy()
+    {
+        if (Service<TickScreenSize>.IsInstanced)
+        {
+            Service<TickScreenSize>.Instance.OnChanged -= onScreenChanged;
+        }
+    }
+    
     void onScreenChanged()
     {
+        // Without the service or a CanvasScaler, the spacer keeps its editor width.
+        if (canvasScaler == null)
+        {
+            return;
+        }
+        
         var ratio = canvasScaler.referenceResolution.y / (float)Screen.height;
         
         // Extra width, in reference units, of the current screen compared with the reference

@@ -39,7 +39,7 @@ public class Switch : Selectable, IPointerClickHandler
             return;
         }
         
-        if (IsSelected)
+        if (!IsSelected)
         {
             return;
         }
@@ -51,7 +51,7 @@ public class Switch : Selectable, IPointerClickHandler
         
         if (Switcher != null)
         {
-            // When this switch is hidden while unselected, the group falls back to its first
+            // When this switch is hidden while selected, the group falls back to its first shown
             // switch.
             Switcher.Select(0);
         }

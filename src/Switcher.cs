@@ -145,10 +145,14 @@ public class Switcher : MonoBehaviour
             OnUnselected(selectedLast);
         }
         
-        // The IsSelected check stops the recursion through Switch.Unselect.
-        if (selectedLast.IsSelected)
+        // Cleared before Switch.Unselect runs, so it does not call back into this group and
+        // OnUnselected fires once; the IsSelected check stops the recursion.
+        Switch last = selectedLast;
+        selectedLast = null;
+        Selected = null;
+        if (last.IsSelected)
         {
-            selectedLast.Unselect();
+            last.Unselect();
         }
     }
 }

@@ -68,9 +68,11 @@ public class ToggleOption : MonoBehaviour
     
     void tweeningSource(Tween tween)
     {
-        // Any source progress below 1 turns the target tween off at once.
+        // Any source progress below 1 turns the target tween off at once, and cancels a delayed
+        // turn on still pending.
         if (tween.Delta < 1)
         {
+            StopAllCoroutines();
             TweenTarget.IsOn = false;
         }
         else if (tween.Delta == 1)

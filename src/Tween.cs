@@ -45,7 +45,8 @@ public class Tween : MonoBehaviour
 
     private void Awake()
     {
-        Selectable = GetComponent<Selectable>();
+        if(Selectable == null)
+            Selectable = GetComponent<Selectable>();
 
         if(Selectable != null)
         {
@@ -57,11 +58,10 @@ public class Tween : MonoBehaviour
     private void OnEnable()
     {
         // Coroutines stop when the object is disabled, so a tween interrupted partway is resumed
-        // here.
+        // here; a value set meanwhile is then applied, and the resumed tween follows it.
         if(State == TweenState.Tween)
         {
             StartCoroutine(tweening());
-            return;
         }
 
         if(isDirty)
@@ -98,8 +98,12 @@ public class Tween : MonoBehaviour
 
     protected void update(bool value)
     {
+        // A request back to the current value also drops one stored while inactive.
         if(isOn == value)
+        {
+            isDirty = false;
             return;
+        }
 
         // A coroutine cannot start on an inactive object, so the request is stored until OnEnable;
         // isOn is not changed yet.

@@ -91,8 +91,9 @@ public class UIContinue : UIButton
         if(scene != UIScenes.Continue)
             return;
 
-        // A new coroutine starts on every entry into Continue; older ones end through the scene
-        // check.
+        // A new countdown starts on every entry into Continue, and an older one still waiting is
+        // stopped.
+        StopAllCoroutines();
         StartCoroutine(begin());
     }
 

@@ -121,11 +121,12 @@ public class UIFacebookConnect : UIButton
 
         Debug.Log(">>> (Facebook) recebido UIFacbokConnect 'qq'");
 
-        // If the button is inactive, the loading screen is left up and play does not advance.
+        // The loading screen goes either way; if the button is inactive, play does not advance.
+        Service<UILoading>.Instance.Dismiss();
+
         if(!gameObject.activeSelf)
             return;
 
-        Service<UILoading>.Instance.Dismiss();
         updateIcon();
         play();
     }

@@ -62,6 +62,12 @@ public class UIReward : UIButton
 		}
     }
 
+    private void OnDestroy()
+    {
+        // A share still waiting for its upload must not reach a destroyed button.
+        INTRASERVICE.Everyplay_OnUploaded -= OnEveryplayUploaded;
+    }
+
     /* 
      * Services 
      */
@@ -73,7 +79,9 @@ public class UIReward : UIButton
         {
             case RewardType.ShareVideo:
                 INTRASERVICE.Everyplay_Share();
-                // Coins are granted only when the upload callback fires, which also unsubscribes.
+                // Coins are granted only when the upload callback fires, which also unsubscribes; one
+                // left by a share that never uploaded is replaced, not doubled.
+                INTRASERVICE.Everyplay_OnUploaded -= OnEveryplayUploaded;
                 INTRASERVICE.Everyplay_OnUploaded += OnEveryplayUploaded;
                 break;
 
@@ -86,7 +94,9 @@ public class UIReward : UIButton
 
             case RewardType.SharePhoto:
                 // Coins come from onPhotoShared once the photo is captured; the Photos scene
-                // drives the capture.
+                // drives the capture. One left by a visit without a capture is replaced, not
+                // doubled.
+                Service<UIPhoto>.Instance.OnResult -= onPhotoShared;
                 Service<UIPhoto>.Instance.OnResult += onPhotoShared;
                 Service<UIScene>.Instance.Scene = UIScenes.Photos;
 				break;

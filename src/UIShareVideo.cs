@@ -41,6 +41,12 @@ public class UIShareVideo : UIButton
         setButton(INTRASERVICE.Everyplay_IsReady());
     }
 
+    private void OnDestroy()
+    {
+        // The upload event outlives the button, so it must not keep calling a destroyed one.
+        INTRASERVICE.Everyplay_OnUploaded -= disableButton;
+    }
+
     /* 
 	 * Services
 	 */ 

@@ -37,6 +37,8 @@ public abstract class UISkins : UIButton {
 	}
 
 	private void OnEnable () {
+		// The cards of an earlier opening go first; the first and last children of Container stay.
+		Container.transform.Clear(1, 1);
 		for (int i = 0; i < Service<Database>.Instance.Collectables.Count; i++) {
 			CollectableView view = Container.InstantiateInside<CollectableView>(CollectablePrefab);
 			// Keeps the last child of Container at the end, as in the store.

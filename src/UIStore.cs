@@ -104,6 +104,8 @@ public class UIStore : UIButton {
 
 	void OnEnable() {
 		Price.color = Color.white;
+		// The rows of an earlier opening go first; the first and last children of Container stay.
+		Container.transform.Clear(1, 1);
 		for (int i = 0; i < Service<Database>.Instance.Purchases.Count; i++) {
 			PurchaseView view = Container.InstantiateInside<PurchaseView>(PurchasePrefab);
 			// Inserts before the last child so a trailing element in Container stays at the end.

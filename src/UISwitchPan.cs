@@ -42,6 +42,9 @@ public class UISwitchPan : MonoBehaviour {
 		// the scaled width.
 		float center = Screen.width * scale * ((int)Anchor / 2f);
 		target = -(selectable.transform as RectTransform).anchoredPosition.x + center;
+		// A pan still running for an earlier selection is stopped, and its last gap forgotten.
+		StopAllCoroutines();
+		distance = 0;
 		StartCoroutine(onCentering());
 		
 	}

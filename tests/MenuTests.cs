@@ -79,6 +79,20 @@ public class MenuTests : MenuBase
         Click("StoreBackButton"); Frames(40);
         Assert.False(options.IsOn);
         Assert.False(Shown("OptionsItems"));
+
+        // Switched off, the panel takes the last request when it is switched on again: the fold asked while it was off
+        // in the middle of unfolding, and nothing once a scene change took back an unfold asked while it was off.
+        Click("OptionsButton"); Frames(5);
+        panel.gameObject.SetActive(false);
+        Click("OptionsButton");
+        panel.gameObject.SetActive(true); Frames(40);
+        Near(new Vector2(140, 140), panel.sizeDelta);
+        panel.gameObject.SetActive(false);
+        Click("OptionsButton");
+        Click("StoreButton"); Frames(40);
+        Click("StoreBackButton"); Frames(40);
+        panel.gameObject.SetActive(true); Frames(40);
+        Near(new Vector2(140, 140), panel.sizeDelta);
     }
 
     [Fact]
@@ -150,6 +164,20 @@ public class MenuTests : MenuBase
 
         Click("PurchaseView(Clone)#2"); Frames(2);
         Assert.Equal(new[] { false, true, false, false, false }, rows.Select(r => r.Switch.IsSelected));
+
+        // A chosen row hidden passes the choice to the first row shown; another row hidden (as the video row is while
+        // no video is ready) leaves the choice as it is.
+        Click("PurchaseView(Clone)#3"); Frames(2);
+        rows[2].gameObject.SetActive(false);
+        Assert.Equal(new[] { true, false, false, false, false }, rows.Select(r => r.Switch.IsSelected));
+        Click("PurchaseView(Clone)#3"); Frames(2);   // the third row shown: the fourth
+        rows[0].gameObject.SetActive(false);
+        Assert.Equal(new[] { false, false, false, true, false }, rows.Select(r => r.Switch.IsSelected));
+
+        // Switched on again, the store lists each row once.
+        Named("StoreMenu").SetActive(false);
+        Named("StoreMenu").SetActive(true); Frames(1);
+        Assert.Equal(5, Object.FindObjectsOfType<PurchaseView>().Length);
     }
 
     [Fact]
@@ -190,6 +218,17 @@ public class MenuTests : MenuBase
         Assert.False(Shown("PopupNoButton"));
         Assert.Equal(coins - 50, Coins);
         Assert.Equal(new[] { true, false, false, false }, rows.Select(r => r.Check.enabled));
+
+        // Switched on again, the screen lists each skin once, and one bought there is bought.
+        Get<CoinsManager>().AddCoins(150);
+        Named("SkinsMenu").SetActive(false);
+        Named("SkinsMenu").SetActive(true); Frames(1);
+        rows = Object.FindObjectsOfType<CollectableView>();
+        Assert.Equal(new[] { "Frog", "Ninja", "Robot", "King" }, rows.Select(r => r.Name.text));
+        Click("CollectableView(Clone)#3"); Frames(2);
+        Click("SkinsBuyButton"); Frames(20);
+        Click("PopupYesButton"); Frames(20);
+        Assert.True(Get<Database>().Collectables[2].IsBought);
     }
 
     [Fact]
@@ -328,6 +367,10 @@ public class MenuEffectsTests : MenuBase
         try
         {
             // 960 x 1280 at the 1920-high reference is 1440 wide: 360 more than the 1080 reference.
+            // A spacer gone leaves the others to follow the screen.
+            Object.Destroy(spacer.gameObject);
+            Frames(1);
+            spacer = GameObject.Find("SkinsListTail").GetComponent<LayoutElement>();
             Engine.SetScreen(960, 1280);
             Frames(61);
             Assert.Equal(280f, spacer.preferredWidth, 1);

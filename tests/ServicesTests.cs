@@ -218,6 +218,16 @@ public class ServicesJobTests : ServicesHarness
         Click("ContinueNoButton");
         Frames(30);
         Assert.True(share.interactable);
+
+        // With the scene loaded again, an upload disables the new button; the destroyed one is not called.
+        Application.LoadLevel("Prototype");
+        Frames(200);
+        foreach (var name in new[] { "MenuPlayButton", "PopupNoButton", "TutorialPlayButton", "GameplayEndButton", "ContinueNoButton", "ShareVideoButton" })
+        {
+            Click(name);
+            Frames(70);
+        }
+        Assert.False(Named("ShareVideoButton").GetComponent<Button>().interactable);
     }
 
     [Fact]
