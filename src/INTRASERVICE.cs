@@ -757,12 +757,6 @@ public class INTRASERVICE : MonoBehaviour
     {
         Service<ServiceInApp>.Instance.Init(myCallBack_InApp);
 
-        CTE.STORE_DETAILS sd;
-        sd = new CTE.STORE_DETAILS();
-        sd.descr = string.Empty;
-        sd.currency = string.Empty;
-        sd.price = string.Empty;
-
         return true;
     }
 
@@ -820,9 +814,8 @@ public class INTRASERVICE : MonoBehaviour
                 foreach (KEY.InAPP_ITEM _id in Enum.GetValues(typeof(KEY.InAPP_ITEM)))          // GET THE SAME KEY (STRING) FROM KEY.INAPP
                 {
                     string sid = _id.ToString();
-                    CTE.STORE_DETAILS xxx = Service<ServiceInApp>.Instance.GetItemInfo(sid);
                     // A later INFO_RECEIVED (the scene loaded again) replaces the details.
-                    InAPP_ITEMInfo[_id] = xxx;       // copia a info recebida em Service->SDIS->CFGS->INTRA
+                    InAPP_ITEMInfo[_id] = Service<ServiceInApp>.Instance.GetItemInfo(sid);       // copia a info recebida em Service->SDIS->CFGS->INTRA
                     Debug.Log("* * * (INTRASERVICE) 'InApp' Getting Item Info (" + sid + "): " + InAPP_ITEMInfo[_id].descr);
                 }
                 // done..

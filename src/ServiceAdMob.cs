@@ -46,8 +46,6 @@ public class ServiceAdMob : Service<ServiceAdMob>
   {
     delegateFunction = _delegateFunction;
 
-    _delegateFunction = delegateFunction;
-
     // Any other position leaves banner_position at its default, TextAnchor.UpperLeft.
     switch (my_banner_position)
     {

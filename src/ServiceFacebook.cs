@@ -97,9 +97,7 @@ public class ServiceFacebook : Service<ServiceFacebook>
 	{
 		if (FB.IsInitialized && FB.IsLoggedIn)
 		{
-			CTE.FACEBOOK_USER auxu = loggedUser;
-			auxu.Score = score;
-			loggedUser = auxu;
+			loggedUser.Score = score;
 			FB.API("me/scores?score=" + score, HttpMethod.POST, null);
 		}
 	}

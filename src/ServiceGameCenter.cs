@@ -66,8 +66,7 @@ public class ServiceGameCenter : Service<ServiceGameCenter>
                                                                             UM_CollectionType.GLOBAL);
 
             long myscore = 0;
-            string sss = s.ToString();
-            if (long.TryParse(sss, out myscore))
+            if (long.TryParse(s.ToString(), out myscore))
             {
                 return (myscore);
             }

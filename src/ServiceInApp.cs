@@ -50,8 +50,7 @@ public class ServiceInApp : Service<ServiceInApp>
         if (id == KEY.InAPP_ITEM.none.ToString())
             return (info);
 
-        UM_InAppProduct prod = new UM_InAppProduct();
-        prod = SA_Singleton<UM_InAppPurchaseManager>.Instance.GetProductById(id);
+        UM_InAppProduct prod = SA_Singleton<UM_InAppPurchaseManager>.Instance.GetProductById(id);
         if (prod != null)
         {
             info.descr = prod.Description;

@@ -86,14 +86,12 @@ public class ServiceOwned : Service< ServiceOwned >
 			case(	CTE.OWN_TYPE.ATTRIBUTE	):	local_item	= PlayerPrefs.GetString( CTE.PPref.Str_OwnedAttribute	.ToString() );	break;
 		}
 
-		string			likeness		= string.Empty;
-		likeness	= rx_value;
 		switch( type )
 		{
-			case(	CTE.OWN_TYPE.LEVEL		):	{ Debug.Log( "* * * (ServiceOwned) REEDEM 'LEVEL' value: " + likeness );		PlayerPrefs.SetString( CTE.PPref.Str_OwnedLevel			.ToString(), likeness );	}	break;
-			case(	CTE.OWN_TYPE.SKIN		):	{ Debug.Log( "* * * (ServiceOwned) REEDEM 'SKIN' value: " + likeness );			PlayerPrefs.SetString( CTE.PPref.Str_OwnedSkin			.ToString(), likeness );	}	break;
-			case(	CTE.OWN_TYPE.INVENTORY	):	{ Debug.Log( "* * * (ServiceOwned) REEDEM 'INVENTORY' value: " + likeness );	PlayerPrefs.SetString( CTE.PPref.Str_OwnedInventory		.ToString(), likeness );	}	break;
-			case(	CTE.OWN_TYPE.ATTRIBUTE	):	{ Debug.Log( "* * * (ServiceOwned) REEDEM 'ATTRIBUTE' value: " + likeness );	PlayerPrefs.SetString( CTE.PPref.Str_OwnedAttribute		.ToString(), likeness );	}	break;
+			case(	CTE.OWN_TYPE.LEVEL		):	{ Debug.Log( "* * * (ServiceOwned) REEDEM 'LEVEL' value: " + rx_value );		PlayerPrefs.SetString( CTE.PPref.Str_OwnedLevel			.ToString(), rx_value );	}	break;
+			case(	CTE.OWN_TYPE.SKIN		):	{ Debug.Log( "* * * (ServiceOwned) REEDEM 'SKIN' value: " + rx_value );			PlayerPrefs.SetString( CTE.PPref.Str_OwnedSkin			.ToString(), rx_value );	}	break;
+			case(	CTE.OWN_TYPE.INVENTORY	):	{ Debug.Log( "* * * (ServiceOwned) REEDEM 'INVENTORY' value: " + rx_value );	PlayerPrefs.SetString( CTE.PPref.Str_OwnedInventory		.ToString(), rx_value );	}	break;
+			case(	CTE.OWN_TYPE.ATTRIBUTE	):	{ Debug.Log( "* * * (ServiceOwned) REEDEM 'ATTRIBUTE' value: " + rx_value );	PlayerPrefs.SetString( CTE.PPref.Str_OwnedAttribute		.ToString(), rx_value );	}	break;
 		}
 	}
 

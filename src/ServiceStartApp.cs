@@ -51,7 +51,7 @@ public class ServiceStartApp : Service<ServiceStartApp> {
     /// </summary>
     public void SetSwitchTime(int value) {
         if (value > 30) {
-            check_delay = (float)value;
+            check_delay = value;
             Debug.Log ("* * * (Ads STARTAPP) Switch Time changed to : " + value);
         }
     }

@@ -50,7 +50,7 @@ public class SkinItemSpacer : MonoBehaviour
             return;
         }
         
-        var ratio = canvasScaler.referenceResolution.y / (float)Screen.height;
+        var ratio = canvasScaler.referenceResolution.y / Screen.height;
         
         // Extra width, in reference units, of the current screen compared with the reference
         // aspect. With a 1920x1080 reference on a 2560x1080 screen, the ratio is 1 and this is
