@@ -26,9 +26,9 @@ public class Game : Service<Game>
 		if (Application.isEditor && Input.GetKeyDown (KeyCode.Space))
 		{
 			// Editor-only debug: each Space press doubles the flag value to step to the next
-			// state, wrapping after 256.
+			// state, wrapping after End.
 			this.State = (GameState)( (int)this.State * 2 );
-			if((int)this.State > 256)
+			if(this.State > GameState.End)
 			{
 				this.State = GameState.Intro;
 			}

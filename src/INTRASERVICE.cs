@@ -147,7 +147,7 @@ public class INTRASERVICE : MonoBehaviour
 
     public static void AdsInit_ServiceVungle()      // Video 
     {
-        Service<ServiceVungle>.Instance.Init(myCallBack_Advertise, "666", "666", "666");
+        Service<ServiceVungle>.Instance.Init(myCallBack_Advertise, KEY.VungleApID_Android, KEY.VungleApID_IOs, KEY.VungleApID_WP8);
     }
 
 
@@ -168,7 +168,7 @@ public class INTRASERVICE : MonoBehaviour
         // Skipped inside the Unity editor, so RevMob is never set up while testing there.
         if  (!Application.isEditor) 
         {
-            ServiceRevMob.instance.Init(myCallBack_Advertise, ServiceRevMob.BannerPosition.BOTTOM, "666", "666");
+            ServiceRevMob.instance.Init(myCallBack_Advertise, ServiceRevMob.BannerPosition.BOTTOM, KEY.RevMobID_IOs, KEY.RevMobID_Android);
         }
     }
 
