@@ -102,18 +102,18 @@ public class Manager_Demo_AUTO : MonoBehaviour
         long score = INTRASERVICE.GameCenter_LeaderboardGet(KEY.GameCenter_Leaderboard_Itens.SCORE, false);
         float archiv = INTRASERVICE.GameCenter_AchievementGet(KEY.GameCenter_Achievements_Itens.Achv_10_MATCH, false);        
         Label("GAME CENTER: Score=" + score.ToString() + "  Medals=" + archiv.ToString(), Color.white);        
-        Color color1;
-        color1 = INTRASERVICE.GameCenter_IsReady() == true ? Color.green : Color.red;        
+        Color gc_btn;
+        gc_btn = INTRASERVICE.GameCenter_IsReady() == true ? Color.green : Color.red;        
 
-        if (Button("AUTH",color1))        
+        if (Button("AUTH",gc_btn))        
         {
             INTRASERVICE.GameCenter_Authenticate();             
         }
-        if (Button("LEAD",color1))
+        if (Button("LEAD",gc_btn))
         {
             INTRASERVICE.GameCenter_LeaderboardShow();
         }
-        if (Button("ACHV",color1))
+        if (Button("ACHV",gc_btn))
         {
             INTRASERVICE.GameCenter_AchievementShow();
         }        
@@ -151,10 +151,10 @@ public class Manager_Demo_AUTO : MonoBehaviour
         
         CTE.STORE_DETAILS info = INTRASERVICE.InAPP_ItemGetInfo(KEY.InAPP_ITEM.buy_cash_tier_1);
         Label("InAPP: Curr=" + info.currency + " price=" + info.price, Color.white);        
-        Color color2, color3;
-        color2 = INTRASERVICE.InApp_IsReady() == true ? Color.green : Color.red;
-        color3 = INTRASERVICE.InApp_IsProcessing() == true ? Color.magenta : Color.white;
-        if (Button("CASH 1", color2))        
+        Color inapp_btn, inapp_busy_btn;
+        inapp_btn = INTRASERVICE.InApp_IsReady() == true ? Color.green : Color.red;
+        inapp_busy_btn = INTRASERVICE.InApp_IsProcessing() == true ? Color.magenta : Color.white;
+        if (Button("CASH 1", inapp_btn))        
         {            
             INTRASERVICE.InApp_Purchase(KEY.InAPP_ITEM.buy_cash_tier_1);
         }        
@@ -167,15 +167,15 @@ public class Manager_Demo_AUTO : MonoBehaviour
         {
             INTRASERVICE.Share_Image();
         }
-        Color color5;
-        color5 = !INTRASERVICE.Ajax_IsReady() ? Color.red : Color.green;
-        if (Button("RATE",color5))
+        Color rate_btn;
+        rate_btn = !INTRASERVICE.Ajax_IsReady() ? Color.red : Color.green;
+        if (Button("RATE",rate_btn))
         {
             INTRASERVICE.Ajax_GoToRateLink();                                
         }
-        Color color4;
-        color4 = !INTRASERVICE.Facebook_IsReady() ? Color.magenta : Color.green;                
-        if (Button("FACEBOOK",color4))
+        Color fb;
+        fb = !INTRASERVICE.Facebook_IsReady() ? Color.magenta : Color.green;                
+        if (Button("FACEBOOK",fb))
         {
             INTRASERVICE.Facebook_Login();
         }
@@ -187,103 +187,103 @@ public class Manager_Demo_AUTO : MonoBehaviour
         {
             INTRASERVICE.PushNotification_SetAutoServerEchoMsg("111", "IAM BACK", "0");
         }
-        Color color6;
-        color6 = !INTRASERVICE.PushNotification_IsReady() ? Color.red : Color.green;                
-        if (Button("LOCAL",color6))
+        Color push;
+        push = !INTRASERVICE.PushNotification_IsReady() ? Color.red : Color.green;                
+        if (Button("LOCAL",push))
         {
             INTRASERVICE.PushNotification_LocalMsgShow("Titulo", "AVISO !", 15);               
         }
-        if (Button("POP",color6))
+        if (Button("POP",push))
         {
             INTRASERVICE.PushNotification_LocalPopUpMsgShow("Titulo", "AVISO !");
         }
-        if (Button("CANC DLY",color6))
+        if (Button("CANC DLY",push))
         {
             INTRASERVICE.PushNotification_LocalMsgDelayedCancelAll();
         }
 
         // ADS BANNERS, 
         Label("BANNER AdMob   << IsDIsplayed    --   IsLoaded >> ", Color.white);
-        Color color7, color8, color9, color10, color11;
-        color7 = !INTRASERVICE.AdsBanner_IsDisplay_AdMob() ? Color.yellow : Color.green;
-        color8 = !INTRASERVICE.AdsBanner_IsLoaded_AdMob() ? Color.yellow : Color.green;
-        color9 = !INTRASERVICE.AdsBanner_IsDisplay_StartApp() ? Color.yellow : Color.green;
-        color10 = !INTRASERVICE.AdsBanner_IsLoaded_StartApp() ? Color.yellow : Color.green;
-        color11 = !INTRASERVICE.AdsBanner_IsDisplay_RevMob() ? Color.yellow : Color.green;
-        if (Button("SHOW",color7))
+        Color admob_shown_btn, admob_loaded_btn, startapp_shown_btn, startapp_loaded_btn, revmob_shown_btn;
+        admob_shown_btn = !INTRASERVICE.AdsBanner_IsDisplay_AdMob() ? Color.yellow : Color.green;
+        admob_loaded_btn = !INTRASERVICE.AdsBanner_IsLoaded_AdMob() ? Color.yellow : Color.green;
+        startapp_shown_btn = !INTRASERVICE.AdsBanner_IsDisplay_StartApp() ? Color.yellow : Color.green;
+        startapp_loaded_btn = !INTRASERVICE.AdsBanner_IsLoaded_StartApp() ? Color.yellow : Color.green;
+        revmob_shown_btn = !INTRASERVICE.AdsBanner_IsDisplay_RevMob() ? Color.yellow : Color.green;
+        if (Button("SHOW",admob_shown_btn))
         {
             INTRASERVICE.AdsBanner_Show_AdMob();            
         }
-        if (Button("HIDE",color7))
+        if (Button("HIDE",admob_shown_btn))
         {
             INTRASERVICE.AdsBanner_Hide_AdMob();
         }
-        if (Button("CREATE",color8))
+        if (Button("CREATE",admob_loaded_btn))
         {
             INTRASERVICE.AdsBanner_Create_AdMob();
         }        
-        if (Button("REFRESH", color8))
+        if (Button("REFRESH", admob_loaded_btn))
         {
             ServiceAdMob.Instance.BannerRefresh();
         }
 
         Label("BANNER StarApp  << IsDIsplayed    --   IsLoaded >> ", Color.white);
-        if (Button("SHOW",color9))
+        if (Button("SHOW",startapp_shown_btn))
         {
             INTRASERVICE.AdsBanner_Show_StartApp();            
         }
-        if (Button("HIDE",color9))
+        if (Button("HIDE",startapp_shown_btn))
         {
             INTRASERVICE.AdsBanner_Hide_StartApp();
         }
-        if (Button("CREATE",color10))
+        if (Button("CREATE",startapp_loaded_btn))
         {
             INTRASERVICE.AdsBanner_Create_StartApp();
         }
-        if (Button("DESTROY", color10))
+        if (Button("DESTROY", startapp_loaded_btn))
         {
             INTRASERVICE.AdsBanner_Destroy_StartApp();
         }
 
         Label("BANNER RevMob", Color.white);
-        if (Button("SHOW", color11))
+        if (Button("SHOW", revmob_shown_btn))
         {
             INTRASERVICE.AdsBanner_Show_RevMob();                        
         }        
-        if (Button("HIDE", color11))
+        if (Button("HIDE", revmob_shown_btn))
         {
             INTRASERVICE.AdsBanner_Hide_RevMob();
         }
-        if (Button("CREATE", color11))
+        if (Button("CREATE", revmob_shown_btn))
         {
             INTRASERVICE.AdsBanner_Create_RevMob();
         }
-        if (Button("DESTROY", color11))
+        if (Button("DESTROY", revmob_shown_btn))
         {
             INTRASERVICE.AdsBanner_Destroy_RevMob();
         }
 
         // VIDEO ADS        
         Label("VIDEO (UnityAds/Vungle/StartApp)", Color.white);
-        Color color12, color13, color14, color15;
-        color12 = INTRASERVICE.AdsVideo_IsReady() == false ? Color.red : Color.green;
-        color13 = INTRASERVICE.AdsVideo_IsReady_UnityAds() == false ? Color.red : Color.green;
-        color14 = INTRASERVICE.AdsVideo_IsReady_Vungle() == false ? Color.red : Color.green;
-        color15 = INTRASERVICE.AdsVideo_IsReady_StartApp() == false ? Color.red : Color.green;
+        Color video_btn, unityads_btn, vungle_btn, startapp_video_btn;
+        video_btn = INTRASERVICE.AdsVideo_IsReady() == false ? Color.red : Color.green;
+        unityads_btn = INTRASERVICE.AdsVideo_IsReady_UnityAds() == false ? Color.red : Color.green;
+        vungle_btn = INTRASERVICE.AdsVideo_IsReady_Vungle() == false ? Color.red : Color.green;
+        startapp_video_btn = INTRASERVICE.AdsVideo_IsReady_StartApp() == false ? Color.red : Color.green;
 
-        if (Button("ANY",color12))
+        if (Button("ANY",video_btn))
         {
             INTRASERVICE.AdsVideo_Play(0);
         }
-        if (Button("UNITY", color13))
+        if (Button("UNITY", unityads_btn))
         {
             INTRASERVICE.AdsVideo_Play_UnityAds();
         }
-        if (Button("VUNGLE", color14))
+        if (Button("VUNGLE", vungle_btn))
         {
             INTRASERVICE.AdsVideo_Play_Vungle();
         }
-        if (Button("STARTAPP", color15))
+        if (Button("STARTAPP", startapp_video_btn))
         {
             INTRASERVICE.AdsVideo_Play_StartApp();
         }        
@@ -296,23 +296,23 @@ public class Manager_Demo_AUTO : MonoBehaviour
         {
             Label("Everyplay");
         }
-        Color color16;
-        color16 = INTRASERVICE.Everyplay_IsRecordingReady() == false ? Color.red : Color.green;
+        Color rec_btn;
+        rec_btn = INTRASERVICE.Everyplay_IsRecordingReady() == false ? Color.red : Color.green;
         if (INTRASERVICE.Everyplay_IsReady() == true)
         {
-            if (Button("START", color16))
+            if (Button("START", rec_btn))
             {
                 INTRASERVICE.Everyplay_Start();
             }
-            if (Button("STOP", color16))
+            if (Button("STOP", rec_btn))
             {
                 INTRASERVICE.Everyplay_Stop();
             }
-            if (Button("PLAY", color16))
+            if (Button("PLAY", rec_btn))
             {
                 INTRASERVICE.Everyplay_Playback();
             }
-            if (Button("SHARE", color16))
+            if (Button("SHARE", rec_btn))
             {
                 INTRASERVICE.Everyplay_Share();
             }

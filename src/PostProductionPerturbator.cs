@@ -40,8 +40,8 @@ public class PostProductionPerturbator : Service<PostProductionPerturbator>
 	protected float angleTarget;
 	protected float angle;
 	protected float offset;
-	protected float timer1;
-    protected float timer2;
+	protected float timer;
+    protected float vignetteTimer;
     protected float power;
 	#endregion
 	#region Monobehaviour methods / events
@@ -69,15 +69,15 @@ public class PostProductionPerturbator : Service<PostProductionPerturbator>
                 this.angleTarget = RandomHelper.Y.Range(-Mathf.PI * 0.4f, -Mathf.PI * 0.6f);
                 break;
             case GameState.Playing:
-                if (this.timer1 == 0f)
+                if (this.timer == 0f)
                 {
-                    this.timer1 = 1f;
+                    this.timer = 1f;
                 }
                 break;
             case GameState.GameOver:
-                if (this.timer1 != 0f)
+                if (this.timer != 0f)
                 {
-                    this.timer1 = 0f;
+                    this.timer = 0f;
                     this.angleTarget = RandomHelper.Y.Range(-Mathf.PI * 0.4f, -Mathf.PI * 0.6f);
                     this.offset = RandomHelper.Y.Range(1f, 2f) * Safe;
                 }
@@ -85,14 +85,14 @@ public class PostProductionPerturbator : Service<PostProductionPerturbator>
                 speedOffset = 2;
                 break;
             default:
-                if (this.timer1 == 0f)
+                if (this.timer == 0f)
                 {
-                    this.timer1 = RandomHelper.Y.Range(0.5f, 2f);
+                    this.timer = RandomHelper.Y.Range(0.5f, 2f);
                 }
-                this.timer1 -= Time.deltaTime;
-                if (this.timer1 <= 0f)
+                this.timer -= Time.deltaTime;
+                if (this.timer <= 0f)
                 {
-                    this.timer1 = 0f;
+                    this.timer = 0f;
                     this.angleTarget = RandomHelper.Y.Range(-Mathf.PI * 0.4f, -Mathf.PI * 0.6f);
                     // Direct assignment skips the Offset clamp, so idle pulses may sit below Safe.
                     this.offset = RandomHelper.Y.Range(0.4f, 0.7f) * Safe;
@@ -105,14 +105,14 @@ public class PostProductionPerturbator : Service<PostProductionPerturbator>
         this.angle += (this.angleTarget - this.angle) * Time.deltaTime * speedAngle;
         this.offset -= this.offset * Time.deltaTime * speedOffset;
         this.shader.ChromaticAberation = new Vector2(Mathf.Sin(this.angle)*this.offset, Mathf.Cos(this.angle)*this.offset);
-        if (this.timer2 == 0f)
+        if (this.vignetteTimer == 0f)
         {
-            this.timer2 = RandomHelper.X.Range(this.Times.x, this.Times.y);
+            this.vignetteTimer = RandomHelper.X.Range(this.Times.x, this.Times.y);
         }
-        this.timer2 -= Time.deltaTime;
-        if (this.timer2 <= 0f)
+        this.vignetteTimer -= Time.deltaTime;
+        if (this.vignetteTimer <= 0f)
         {
-            this.timer2 = 0f;
+            this.vignetteTimer = 0f;
             this.power = RandomHelper.X.Range(this.Powers.x, this.Powers.y);
         }
         // Vignette eases quickly (rate 10) toward a random target in the Powers range.

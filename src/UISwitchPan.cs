@@ -52,17 +52,17 @@ public class UISwitchPan : MonoBehaviour {
     IEnumerator onCentering() {
         while (true) {
 			Vector3 pos = Content.anchoredPosition;
-			float test = target - pos.x;
-			float t = Mathf.Abs(test);
-			float l = Mathf.Abs(distance);
+			float gap = target - pos.x;
+			float gapLength = Mathf.Abs(gap);
+			float distanceLength = Mathf.Abs(distance);
 			// Stops when within 0.2 units or when the gap grows, which means the step overshot.
-			if ((l > 0.2f && l < t) || t < 0.2f) {
+			if ((distanceLength > 0.2f && distanceLength < gapLength) || gapLength < 0.2f) {
 				distance = 0;
 				yield break;
 			}
-			distance = test;
+			distance = gap;
             // Moves a fraction of the remaining gap per frame, so the pan eases out.
-            pos.x += test * Speed * Time.deltaTime;
+            pos.x += gap * Speed * Time.deltaTime;
             Content.anchoredPosition = pos;
             yield return null;
         }
