@@ -996,9 +996,7 @@ public class INTRASERVICE : MonoBehaviour
     public static bool Analytics_DEBUG_ONLY_SendUserInfo()
 	{
         Service<ServiceUnityAnalytics>.Instance.SendUserInfo_DEBUG_ONLY();
-        {
-            return true;
-        }
+        return true;
 	}
 
     public static bool Analytics_DEBUG_ONLY_SendCustomData()   // evento user.defined (custom data, free-coded, etc)

@@ -127,7 +127,7 @@ public class Manager : MonoBehaviour
     
     
     // This timer only reschedules itself every banner_delay seconds; nothing else reads it here.
-    if (!banner_done && Time.time >= banner_timer && !banner_done)
+    if (!banner_done && Time.time >= banner_timer)
     {
       banner_timer = Time.time + banner_delay;
     }

@@ -130,10 +130,10 @@ public class ServiceOwned : Service< ServiceOwned >
 		string list	= CheckPref( name, qty );
 
 		//	CHECK VALUE POS
-		if( pos < 0  || pos >= qty )		{ Debug.LogError(	"# # # (STORE) SetGetByte POS out of range: " + name + " pos: " +  + pos ); return 0; }
+		if( pos < 0  || pos >= qty )		{ Debug.LogError(	"# # # (STORE) SetGetByte POS out of range: " + name + " pos: " + pos ); return 0; }
 
 		//	CHECK PREF VALUE
-		if( value < -1 || value > 9 )		{ Debug.LogError( "# # # (STORE) SetGetByte VALUE out of range: " + name + " value: " +  + value ); return 0; }
+		if( value < -1 || value > 9 )		{ Debug.LogError( "# # # (STORE) SetGetByte VALUE out of range: " + name + " value: " + value ); return 0; }
 
 		//	SET
 		if( value != -1 )	return AuxSet( name, list, qty, pos, value );

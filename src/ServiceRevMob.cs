@@ -30,9 +30,6 @@ public class ServiceRevMob : MonoBehaviour
 
 
 	//	====================================================================================================
-	public ServiceRevMob()
-	{
-	}
 	/// <summary>
 	/// Set in Awake; the last awakened instance wins.
 	/// </summary>

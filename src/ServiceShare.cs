@@ -23,11 +23,6 @@ public class ServiceShare : Service< ServiceShare >
 {
 	public Action	OnFinished	= null;
 
-
-public ServiceShare()
-{
-}
-
 	//	====================================================================================================
 	public void Init()
 	{
