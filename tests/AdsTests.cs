@@ -47,7 +47,7 @@ public abstract class AdsBase : Harness
 
 }
 
-// Jobs 6-10 and 29 of issue 7: banners, the promo banner, the stats reports, video ads and error reports.
+// Banners, the promo banner, the stats reports, video ads and error reports.
 public class AdsTests : AdsBase
 {
     [Fact]
