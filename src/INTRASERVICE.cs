@@ -40,8 +40,6 @@ public class INTRASERVICE : MonoBehaviour
     static Dictionary<KEY.InAPP_ITEM, CTE.STORE_DETAILS> InAPP_ITEMInfo                     // Payment IAP Info about Items (received during init)
         = new Dictionary<KEY.InAPP_ITEM, CTE.STORE_DETAILS>();
 
-    static Dictionary<string, int> bs;
-
     /////////////////////////////////////////////////////////////////////////////////////
     ///////////////////////////////////////////   GLOBAL INITS
     /////////////////////////////////////////////////////////////////////////////////////

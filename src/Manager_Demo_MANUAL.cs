@@ -36,11 +36,6 @@ public class Manager_Demo_MANUAL : MonoBehaviour
     private int _row2 = 0;
     private float width;
     private float height;
-    /// <summary>
-    /// Static, so it is shared by every instance.
-    /// </summary>
-    static Dictionary<string, int> ci;
-
     private string text = string.Empty;
     private string text_purchase_sku = string.Empty;
     private string text_purchase_sts = string.Empty;

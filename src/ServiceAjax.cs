@@ -47,8 +47,6 @@ public class ServiceAjax : Service<ServiceAjax>
 
     // *****************************************************
     private bool                        trying_first_report = false; 
-    private static Dictionary<string, int> bu;
-    private static Dictionary<string, int> bv;
     private Dictionary<string, int>     formSentValue = new Dictionary<string, int>();
     // *****************************************************
         
