@@ -90,7 +90,7 @@ public class RawImageLoader : RawImage
             return;
         }
         
-        var temp = timer;
+        var timerLast = timer;
         
         if (IsLoaded)
         {
@@ -115,7 +115,7 @@ public class RawImageLoader : RawImage
         
         // Comparing with the previous timer value makes OnVisible fire once, on the frame the fade
         // completes.
-        if (IsVisible && temp < 1 && OnVisible != null)
+        if (IsVisible && timerLast < 1 && OnVisible != null)
         {
             OnVisible();
         }
