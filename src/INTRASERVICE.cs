@@ -40,8 +40,6 @@ public class INTRASERVICE : MonoBehaviour
     static Dictionary<KEY.InAPP_ITEM, CTE.STORE_DETAILS> InAPP_ITEMInfo                     // Payment IAP Info about Items (received during init)
         = new Dictionary<KEY.InAPP_ITEM, CTE.STORE_DETAILS>();
 
-    static Dictionary<string, int> bs;
-
     /////////////////////////////////////////////////////////////////////////////////////
     ///////////////////////////////////////////   GLOBAL INITS
     /////////////////////////////////////////////////////////////////////////////////////
@@ -147,7 +145,7 @@ public class INTRASERVICE : MonoBehaviour
 
     public static void AdsInit_ServiceVungle()      // Video 
     {
-        Service<ServiceVungle>.Instance.Init(myCallBack_Advertise, "666", "666", "666");
+        Service<ServiceVungle>.Instance.Init(myCallBack_Advertise, KEY.VungleApID_Android, KEY.VungleApID_IOs, KEY.VungleApID_WP8);
     }
 
 
@@ -168,7 +166,7 @@ public class INTRASERVICE : MonoBehaviour
         // Skipped inside the Unity editor, so RevMob is never set up while testing there.
         if  (!Application.isEditor) 
         {
-            ServiceRevMob.instance.Init(myCallBack_Advertise, ServiceRevMob.BannerPosition.BOTTOM, "666", "666");
+            ServiceRevMob.instance.Init(myCallBack_Advertise, ServiceRevMob.BannerPosition.BOTTOM, KEY.RevMobID_IOs, KEY.RevMobID_Android);
         }
     }
 
@@ -757,12 +755,6 @@ public class INTRASERVICE : MonoBehaviour
     {
         Service<ServiceInApp>.Instance.Init(myCallBack_InApp);
 
-        CTE.STORE_DETAILS sd;
-        sd = new CTE.STORE_DETAILS();
-        sd.descr = string.Empty;
-        sd.currency = string.Empty;
-        sd.price = string.Empty;
-
         return true;
     }
 
@@ -820,9 +812,8 @@ public class INTRASERVICE : MonoBehaviour
                 foreach (KEY.InAPP_ITEM _id in Enum.GetValues(typeof(KEY.InAPP_ITEM)))          // GET THE SAME KEY (STRING) FROM KEY.INAPP
                 {
                     string sid = _id.ToString();
-                    CTE.STORE_DETAILS xxx = Service<ServiceInApp>.Instance.GetItemInfo(sid);
                     // A later INFO_RECEIVED (the scene loaded again) replaces the details.
-                    InAPP_ITEMInfo[_id] = xxx;       // copia a info recebida em Service->SDIS->CFGS->INTRA
+                    InAPP_ITEMInfo[_id] = Service<ServiceInApp>.Instance.GetItemInfo(sid);       // copia a info recebida em Service->SDIS->CFGS->INTRA
                     Debug.Log("* * * (INTRASERVICE) 'InApp' Getting Item Info (" + sid + "): " + InAPP_ITEMInfo[_id].descr);
                 }
                 // done..
@@ -1003,9 +994,7 @@ public class INTRASERVICE : MonoBehaviour
     public static bool Analytics_DEBUG_ONLY_SendUserInfo()
 	{
         Service<ServiceUnityAnalytics>.Instance.SendUserInfo_DEBUG_ONLY();
-        {
-            return true;
-        }
+        return true;
 	}
 
     public static bool Analytics_DEBUG_ONLY_SendCustomData()   // evento user.defined (custom data, free-coded, etc)
